@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[AddComponentMenu("")]
+public class JournalAudio : MonoBehaviour
+{
+    public SubtitledAudio m_audio;
+
+    private void Start()
+    {
+        Subtitles.PlaySubtitle(m_audio);
+    }
+
+    private void OnDisable()
+    {
+        Subtitles.HaltSubtitle();
+    }
+}

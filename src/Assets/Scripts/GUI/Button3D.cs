@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[AddComponentMenu("GUI/Button 3D")]
+public class Button3D : GameGUIItem
+{
+	void OnInputUp()
+	{
+		if (GameGUIManager.Interactive)
+       		SendMessage( "OnButtonPressed" );
+	}
+}

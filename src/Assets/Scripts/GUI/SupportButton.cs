@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class SupportButton : MonoBehaviour
+{
+	[Localizable] public const string kSupportKey = "Support";
+	[Localizable] public const string kInternetRequiredForBrowserErrorHeader = "Unable to open page";
+	[Localizable] public const string kInternetRequiredForBrowserErrorBody = "You have to enable an internet connection in order to open this webpage.";
+	[Localizable] public const string kOkKey = "Ok";
+	
+	[SerializeField] protected SystemGUIMenuSignup m_menu;
+	
+	protected void Button() {	
+		if (GUILayout.Button(LocalText.Get(kSupportKey))) {
+			if (Application.internetReachability == NetworkReachability.NotReachable) {
+                Debug.Log("No internet connection found, did not open webpage");
+            }else{
+                //	This will open our platform-specific Support screen
+                BFGLib.ShowSupport();
+            }
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TaggedText : ScriptableObject {
+	public string tag;
+	public string text;
+}

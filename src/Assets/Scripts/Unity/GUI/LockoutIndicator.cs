@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Generic component for objects that should be shown when Lockout is true
+/// </summary>
+[AddComponentMenu("GUI/Lockout Indicator")]
+public class LockoutIndicator : MonoBehaviour
+{
+    protected bool m_showing = false;
+
+    //
+    // Private Methods
+    //
+
+    protected void Show()
+    {
+        if (m_showing)
+            return;
+
+        m_showing = true;
+
+        // enable this mesh, disable mouse cursor
+        UnityEngine.Screen.showCursor = false;
+        renderer.enabled = true;
+    }
+
+    protected void Hide()
+    {
+        if (!m_showing)
+            return;
+
+        m_showing = false;
+
+        // enable mouse cursor, disable this mesh
+        UnityEngine.Screen.showCursor = true;
+        renderer.enabled = false;
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+[AddComponentMenu("Particles/Mark Non-lockout")]
+public class NonlockoutParticles : MonoBehaviour, ILockoutWatcher
+{
+	protected bool m_metaEnabled = true;
+	public bool MetaEnabled
+	{
+		get { return m_metaEnabled; }
+		set
+		{
+			m_metaEnabled = value;
+			UpdateVisibility();
+		}
+	}
+	
+	public void OnLockoutEnable()
+    {
+		UpdateVisibility();
+	}  
+
+    public void OnLockoutDisable()
+    {
+		UpdateVisibility();
+	}  
+    
+    protected void UpdateVisibility()
+    {
+    	bool emit = MetaEnabled && !SkippableLockout.Active;
+    	
+    	CustomMeshParticleEmitter cmpe = GetComponent<CustomMeshParticleEmitter>();
+    	if ((bool)cmpe)
+    		cmpe.m_emit = emit;
+    	
+    	ParticleEmitter pe = GetComponent<ParticleEmitter>();
+    	if ((bool)pe)
+    		pe.emit = emit;
+    }
+
+    protected void Start()
+    {
+		SkippableLockout.RegisterWatcher( this );    	
+    }
+    protected void OnDestroy()
+    {
+		SkippableLockout.DeregisterWatcher( this );    	
+    }
+}

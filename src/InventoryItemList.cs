@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InventoryItemList : ScriptableObject
+{
+	public InventoryItem[] m_inventoryItems;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class OptionDebugSettings : BuildSettings<OptionDebugSettings>
+{
+    [SerializeField] protected bool m_useDebug = false;
+    [SerializeField] protected ActiveOptionSet[] m_activeSets = new ActiveOptionSet[0];
+    public static bool UseDebugSettings
+    {
+        get { return Instance.m_useDebug; }
+    }
+    public static ActiveOptionSet[] ActiveSets
+    {
+        get { return Instance.m_activeSets; }
+    }
+}
