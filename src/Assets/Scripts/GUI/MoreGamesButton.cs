@@ -19,4 +19,8 @@ public class MoreGamesButton : MonoBehaviour {
             }
 		}
 	}
+	
+	protected void Awake() {
+		m_menu.menu.AddButton(Button, m_menu.drawOrder);
+	}
 }

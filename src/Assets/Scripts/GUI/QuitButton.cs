@@ -12,4 +12,8 @@ public class QuitButton : MonoBehaviour
 			Application.Quit();
 		}
 	}
+	
+	protected void Awake() {
+		m_menu.menu.AddButton(Button, m_menu.drawOrder);
+	}
 }

@@ -251,7 +251,7 @@ public class SystemGUI : MonoBehaviour
     /// Completely sets the stack to newStack, with newStack[newStack.Length - 1] being the topmost
     /// state in the stack. Has no effect if there is no SystemGUI instance.
     /// </summary>
-    public static void SetStateStack(string[] newStack)
+    public static void SetStateStack(params string[] newStack)
     {
         if (s_instance)
             s_instance._SetStateStack(newStack);

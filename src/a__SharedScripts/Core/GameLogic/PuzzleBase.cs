@@ -20,9 +20,13 @@ public abstract class PuzzleBase : MonoBehaviour, IHintUser {
         set {
             if(value) {
                 m_activePuzzle = this;
+                PuzzleHelp.RegisteredPuzzle = this;
+                HintStatus.RegisteredHintUser = this;
             } else {
                 if(this == m_activePuzzle) {
                     m_activePuzzle = null;
+                    PuzzleHelp.RegisteredPuzzle = null;
+                    HintStatus.RegisteredHintUser = null;
                 }
             }
         }

@@ -32,5 +32,17 @@ public class HintDisplay : MonoBehaviour
     protected void Awake()
     {
         m_instance = this;
+        HintStatus.OnChallengeGraphHint += ShowChallenge;
+    }
+
+    protected void OnDestroy()
+    {
+        HintStatus.OnChallengeGraphHint -= ShowChallenge;
+    }
+
+    private void ShowChallenge(ChallengeNode node)
+    {
+        CurrentChallenge = node;
+        Show();
     }
 }

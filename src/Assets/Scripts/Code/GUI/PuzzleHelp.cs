@@ -7,10 +7,10 @@ using UnityEngine;
 public class PuzzleHelp : Button3D
 {
     private static PuzzleHelp        s_instance;
-    private static Puzzle            s_currentPuzzle;
+    private static PuzzleBase        s_currentPuzzle;
     private Vector3                 m_originalPosition;
 
-    public static Puzzle RegisteredPuzzle
+    public static PuzzleBase RegisteredPuzzle
     {
         get
         {

@@ -4,9 +4,14 @@ using UnityEngine;
 /// Generic component for objects that should be shown when Lockout is true
 /// </summary>
 [AddComponentMenu("GUI/Lockout Indicator")]
-public class LockoutIndicator : MonoBehaviour
+public class LockoutIndicator : MonoBehaviour, ILockoutWatcher
 {
     protected bool m_showing = false;
+
+    public void OnLockoutEnable() { Show(); }
+    public void OnLockoutDisable() { Hide(); }
+    protected void Awake() { SkippableLockout.RegisterWatcher(this); }
+    protected void OnDestroy() { SkippableLockout.DeregisterWatcher(this); }
 
     //
     // Private Methods

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary> Keeps its object across scene loads. </summary>
+public class DontDestroyOnLoad : MonoBehaviour
+{
+	protected void Awake()
+	{
+		Object.DontDestroyOnLoad(gameObject);
+	}
+}

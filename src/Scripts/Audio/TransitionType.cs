@@ -1,0 +1,6 @@
+/// <summary> A standard set of transition sounds that TransitionSounds plays </summary>
+public enum TransitionType
+{
+    Indoor,
+    Outdoor
+}

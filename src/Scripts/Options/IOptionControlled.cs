@@ -1,0 +1,5 @@
+/// <summary> A component enabled or not by the OptionControlled above it </summary>
+public interface IOptionControlled
+{
+    void OnOptionChange();
+}

@@ -1,0 +1,6 @@
+/// <summary> What a StateVariableSetter does to a StateInt </summary>
+public enum SetIntMode
+{
+    Increment,
+    Set
+}

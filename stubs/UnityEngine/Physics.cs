@@ -1,0 +1,85 @@
+// Part of the stand-in for the Unity engine: ray casts against colliders' world bounds (Physics, Ray, RaycastHit, colliders).
+namespace UnityEngine
+{
+    /// <summary>Ray casts along the view axis.</summary>
+    public static class Physics
+    {
+        /// <summary>
+        /// Hits the nearest enabled collider of an active object on a layer in the mask whose world bounds contain the ray's
+        /// x, y and lie ahead of its origin (rays run along +z, as the orthographic camera casts them).
+        /// </summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            bool hit = false;
+            foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+                {
+                    continue;
+                }
+                Bounds b = c.bounds;
+                Vector3 lo = b.min, hi = b.max;
+                float d = Mathf.Max(lo.z - ray.origin.z, 0);
+                if (ray.origin.x >= lo.x && ray.origin.x <= hi.x && ray.origin.y >= lo.y && ray.origin.y <= hi.y
+                    && hi.z >= ray.origin.z && d <= distance && (!hit || d < hitInfo.distance))
+                {
+                    hitInfo = new RaycastHit { collider = c, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) };
+                    hit = true;
+                }
+            }
+            return hit;
+        }
+    }
+
+    /// <summary>A ray from origin along direction.</summary>
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+    }
+
+    /// <summary>What a ray cast hit.</summary>
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public float distance;
+    }
+
+    /// <summary>A shape the ray casts hit: its bounds in world space.</summary>
+    public abstract class Collider : Behaviour
+    {
+        /// <summary>The shape's box in the object's own space.</summary>
+        protected abstract Bounds LocalBounds { get; }
+
+        /// <summary>The world-space box around the transformed local box.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds local = LocalBounds, world = new Bounds(transform.TransformPoint(local.min), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                {
+                    Vector3 corner = new Vector3((i & 1) != 0 ? local.max.x : local.min.x, (i & 2) != 0 ? local.max.y : local.min.y, (i & 4) != 0 ? local.max.z : local.min.z);
+                    world.Encapsulate(transform.TransformPoint(corner));
+                }
+                return world;
+            }
+        }
+    }
+
+    /// <summary>A collider shaped by its mesh.</summary>
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        protected override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); } }
+    }
+
+    /// <summary>A box collider.</summary>
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        protected override Bounds LocalBounds { get { return new Bounds(center, size); } }
+    }
+}
