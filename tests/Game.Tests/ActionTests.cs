@@ -121,7 +121,18 @@ public class ActionTests
         Assert.True(bad.RequiresCritical);
         Assert.Contains("criticality is removed", bad.m_error);
 
-        // TODO profile save
+        StateBool v = Var("v");
+        UserProfile profile = Profile(v);
+        SetStateVarsAction set = Act<SetStateVarsAction>(go);
+        set.m_sets = new[] { new StateVariableSetter(v) };
+        ActionQueue critical = Queue(new GameObject("critical"), set);
+        critical.CheckRequiresCritical();
+        critical.MakeCritical();
+        critical.StartActionQueue();
+        Assert.False(System.IO.File.Exists(profile.Folder + "state"));
+        UnityHost.Step();
+        Assert.False(critical.IsCritical);
+        Assert.Contains("v\tTrue", System.IO.File.ReadAllText(profile.Folder + "state"));
     }
 
     [Fact]
@@ -176,5 +187,204 @@ public class ActionTests
         Assert.False(reset["reset"].enabled);       // back to its first frame
         Assert.Equal(0f, reset["reset"].time);
         Assert.True(kept["kept"].time > 1f);        // persists
+    }
+
+    /// <summary> Hears what a Zoomup tells its objects </summary>
+    class ZoomEar : MonoBehaviour
+    {
+        public string m_heard = "";
+        void OnZoomupBeganOpening() { m_heard += "B"; }
+        void OnZoomupFinishedOpening() { m_heard += "O"; }
+        void OnZoomupFinishedClosing() { m_heard += "C"; }
+    }
+
+    internal static MeshRenderer Fader()
+    {
+        GameObject go = new GameObject("fader");
+        Object.DontDestroyOnLoad(go);
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<FullscreenFader>();
+        return go.GetComponent<MeshRenderer>();
+    }
+
+    [Fact]
+    public void FadeLightningAndZoomupActions()
+    {
+        UnityHost.Reset();
+        GameObject go = new GameObject("queue");
+        MeshRenderer fader = Fader();
+        CustomFadeAction fade = Act<CustomFadeAction>(go);
+        fade.m_endAlpha = 1;
+        fade.m_duration = 0.5f;
+        fade.m_color = Color.red;
+        Lightning controlled = Add<Lightning>("l1"), auto = Add<Lightning>("l2");
+        controlled.gameObject.AddComponent<MeshRenderer>();
+        auto.gameObject.AddComponent<MeshRenderer>();
+        LightningControlAction control = Act<LightningControlAction>(go);
+        control.m_lightning = controlled;
+        control.m_flashImmediate = true;
+        Zoomup zoomup = Add<Zoomup>("zoomup");
+        ZoomEar ear = Add<ZoomEar>("inside");
+        ear.transform.parent = zoomup.transform;
+        OpenZoomupAction open = Act<OpenZoomupAction>(go);
+        open.m_zoomup = zoomup;
+        WaitForSecondsAction wait = Act<WaitForSecondsAction>(go);
+        wait.m_seconds = 0.5f;
+        Queue(go, fade, control, open, wait, Act<CloseZoomupAction>(go)).StartActionQueue();
+
+        UnityHost.Step();
+        Assert.True(fader.enabled && fader.material.color.a < 1);
+        UnityHost.Run(0.6f);
+        Assert.Equal(Color.red, fader.material.color);
+        Assert.True(controlled.renderer.enabled);
+        Assert.False(controlled.m_autoFlash);
+        Assert.Same(zoomup, Zoomup.Current);
+        Assert.Equal(8, ear.gameObject.layer);
+        Assert.Equal("B", ear.m_heard);
+        UnityHost.Run(0.6f);
+        Assert.Equal("BO", ear.m_heard);
+        Assert.False(controlled.renderer.enabled);
+        UnityHost.Run(0.5f);
+        Assert.Null(Zoomup.Current);
+        Assert.Equal(2, ear.gameObject.layer);
+        Assert.Equal("BO", ear.m_heard);
+        UnityHost.Run(0.5f);
+        Assert.Equal("BOC", ear.m_heard);
+
+        int flashes = 0, controlledFlashes = 0;
+        for (float t = 0; t < 13; t += 1f / 30)
+        {
+            bool was = auto.renderer.enabled, wasControlled = controlled.renderer.enabled;
+            UnityHost.Step();
+            flashes += auto.renderer.enabled && !was ? 1 : 0;
+            controlledFlashes += controlled.renderer.enabled && !wasControlled ? 1 : 0;
+        }
+        Assert.True(flashes >= 1);
+        Assert.Equal(0, controlledFlashes);
+    }
+
+    [Fact]
+    public void MoveToNodeLoadsThroughBlackWhiteOrNoFade()
+    {
+        UnityHost.Reset();
+        MeshRenderer fader = Fader();
+        Object.DontDestroyOnLoad(Add<SceneLoader>("loader").gameObject);
+        Object.DontDestroyOnLoad(Add<SkippableLockout>("lockout").gameObject);
+        foreach (string node in new[] { "black", "white", "none" })
+            UnityHost.RegisterScene(node, delegate { });
+        foreach (string node in new[] { "black", "white", "none" })
+        {
+            GameObject go = new GameObject("queue");
+            MoveToNodeAction move = Act<MoveToNodeAction>(go);
+            move.m_nodeName = node;
+            move.m_whiteOut = node == "white";
+            move.m_noFade = node == "none";
+            Queue(go, move).StartActionQueue();
+            UnityHost.Step();
+            Assert.Equal(node != "none", SkippableLockout.Active && fader.enabled);
+            UnityHost.Run(0.15f);
+            Assert.Equal(node, Application.loadedLevelName);
+            Assert.Equal(node == "white" ? 1f : node == "black" ? 0f : fader.material.color.r, fader.material.color.r);
+            UnityHost.Run(1.1f);
+            Assert.False(fader.enabled || SkippableLockout.Active);
+        }
+    }
+
+    internal static StateBool Var(string name)
+    {
+        StateBool v = ScriptableObject.CreateInstance<StateBool>();
+        v.name = name;
+        return v;
+    }
+
+    /// <summary> A StateManager of these variables and a fresh current profile </summary>
+    internal static UserProfile Profile(params StateVariable[] vars)
+    {
+        ProfileManager.RefreshProfiles();
+        GameObject go = Inactive("state");
+        UnityHost.SetField(go.AddComponent<StateManager>(), "m_variables", vars);
+        go.active = true;
+        return ProfileManager.CurrentProfile = ProfileManager.CreateProfile("p");
+    }
+
+    internal static PopupMessageDisplay Popup()
+    {
+        GameObject go = Inactive("popup");
+        PopupMessageDisplay popup = go.AddComponent<PopupMessageDisplay>();
+        popup.text = go.AddComponent<OnGUITextImage>();
+        popup.m_backdropSprite = go.AddComponent<Sprite>();
+        popup.m_continueText = Add<TextMesh>("continue");
+        popup.m_continueText.gameObject.AddComponent<MeshRenderer>();
+        popup.m_emitters = new[] { go.AddComponent<ParticleEmitter>() };
+        popup.m_defaultStyle = ScriptableObject.CreateInstance<PopupMessageStyle>();
+        popup.m_defaultStyle.m_backdropSpriteUV = Uv();
+        go.active = true;
+        return popup;
+    }
+
+    [Fact]
+    public void StatePromptPopupLaunchSaveRatingAndFanfareActions()
+    {
+        UnityHost.Reset();
+        StateBool a = Var("a"), b = Var("b");
+        UserProfile profile = Profile(a, b);
+        EtceteraSettings etc = ScriptableObject.CreateInstance<EtceteraSettings>();
+        UnityHost.SetField(etc, "m_reviewEnabled", true);
+        UnityHost.RegisterResource("Build Settings/EtceteraSettings", etc);
+        PopupMessageDisplay popup = Popup();
+        CompletionFanfare fanfare = Add<CompletionFanfare>("fanfare");
+        fanfare.m_soundEffect = new AudioClip("tada", 1);
+        fanfare.m_visualEffect = UnityHost.Prefab("sparkle", typeof(Animation));
+        fanfare.m_visualEffect.animation.clip = new AnimationClip("sparkle", 0.5f);
+
+        GameObject popupQueue = new GameObject("popup queue"), launched = new GameObject("launched");
+        ShowPopupMessageAction show = Act<ShowPopupMessageAction>(popupQueue);
+        show.m_popupMessage = ScriptableObject.CreateInstance<PopupMessage>();
+        show.m_popupMessage.key = "Found it";
+        Queue(popupQueue, show);
+        ActionQueue launchedQueue = Queue(launched, Act<SaveAction>(launched), Act<RatingPromptAction>(launched), Act<CompletionFanfareAction>(launched));
+
+        // An actor whose MetaState goes to state 1 once a and b are set: its look and its prompted queue follow
+        GameObject actor = Inactive("actor");
+        MetaState ms = actor.AddComponent<MetaState>();
+        ms.States = new[] { new MetaStateInfo(ms), new MetaStateInfo(ms) { id = 1, checks = new[] {
+            new StateVariableChecker { m_bool = a }, new StateVariableChecker { m_bool = b } } } };
+        Sprite sprite = actor.AddComponent<Sprite>();
+        sprite.m_spriteUV = Uv();
+        Appearance appearance = actor.AddComponent<Appearance>();
+        appearance.m_vis = new[] { new AppearanceInfo(), new AppearanceInfo { msiID = 1, newSprite = Uv() } };
+        PromptableLauncher launcher = actor.AddComponent<PromptableLauncher>();
+        launcher.m_queues = new[] { new LaunchInfo(), new LaunchInfo { msiID = 1, actionQueue = popupQueue.GetComponent<ActionQueue>() } };
+        actor.active = true;
+        UnityHost.Step();
+
+        GameObject go = new GameObject("queue");
+        SetStateVarsAction set = Act<SetStateVarsAction>(go);
+        set.m_crossfadeTime = 0.5f;
+        set.m_sets = new[] { new StateVariableSetter(a), new StateVariableSetter(b) };
+        PromptLauncherAction prompt = Act<PromptLauncherAction>(go);
+        prompt.m_launcherToPrompt = launcher;
+        LaunchActionAction launch = Act<LaunchActionAction>(go);
+        launch.m_actionQueueToLaunch = launchedQueue;
+        Queue(go, set, prompt, launch).StartActionQueue();
+        UnityHost.Step();
+        Assert.NotSame(appearance.m_vis[1].newSprite, sprite.GetSpriteUV());   // both set at once, crossfading
+        UnityHost.Run(0.6f);
+        Assert.Same(appearance.m_vis[1].newSprite, sprite.GetSpriteUV());
+        UnityHost.Run(0.5f);
+        Assert.Contains(LocalText.Get("Found it"), UnityHost.Labels);
+        Assert.Same(popup.m_defaultStyle.m_backdropSpriteUV, popup.m_backdropSprite.GetSpriteUV());
+        UnityHost.Run(1);
+        Assert.Empty(UnityHost.Log.FindAll(l => l.Contains("AskForReview")));   // held by the popup
+        popup.SendMessage("OnInputUp", Vector2.zero);    // the tap HybridInput sends
+        UnityHost.Run(0.3f);
+        Assert.DoesNotContain(LocalText.Get("Found it"), UnityHost.Labels);
+        Assert.Null(popup.m_backdropSprite.GetSpriteUV());
+        Assert.Contains("True", System.IO.File.ReadAllText(profile.Folder + "state"));
+        Assert.Contains(UnityHost.Log, l => l.Contains("AskForReview"));
+        Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)), s => ((AudioSource)s).clip == fanfare.m_soundEffect);
+        Assert.Single(Object.FindObjectsOfType(typeof(Animation)));   // the effect plays its clip
+        UnityHost.Run(0.5f);
+        Assert.Empty(Object.FindObjectsOfType(typeof(Animation)));
     }
 }

@@ -34,6 +34,8 @@ public class AudioTests
     public void SettingsMenuSetsVolumesAndSavesThem()
     {
         UnityHost.Reset();
+        DevelopmentTexts();
+        AudioManager.BGMVolume = 1;
         Make<StaticInit>(null, "m_challengeGraph", new TextAsset(""));
         Assert.Equal(0.7f, AudioManager.BGMVolume);
         ProfileManager.UseTestProfile();
@@ -124,14 +126,16 @@ public class AudioTests
     }
 
     [Fact]
-    public void SoundEffectsOnlyKeptOverLoadStayAfterIt()
+    public void TransitionSoundIsKeptOverTheLoadOtherEffectsAreNot()
     {
         UnityHost.Reset();
-        AudioClip kept = new AudioClip("kept", 5), lost = new AudioClip("lost", 5);
+        AudioClip kept = new AudioClip("door", 5), lost = new AudioClip("lost", 5);
         UnityHost.RegisterScene("Next", () => { });
-        AudioManager.PlaySFX(kept, true);
+        Make<TransitionSounds>(null, "m_sounds", new[] { new AudioClip("indoor", 5), kept });
+        MoveToNodeAction move = Make<MoveToNodeAction>(null, "m_nodeName", "Next", "m_noFade", true, "m_useStandardSFX", true,
+            "m_soundSet", TransitionType.Outdoor);
         AudioManager.PlaySFX(lost);
-        Application.LoadLevel("Next");
+        move.StartAction();
         UnityHost.Step();
         Assert.NotNull(Source(kept));
         Assert.Null(Source(lost));

@@ -10,6 +10,9 @@ static class Play
         UnityHost.Reset();
         GameGUIManager.Reset();
         UnityEngine.Screen.SetResolution(width, height, true);
+        LocalizationSettings keys = ScriptableObject.CreateInstance<LocalizationSettings>();
+        UnityHost.SetField(keys, "m_mode", LocalizationMode.Disabled);
+        UnityHost.RegisterResource("Build Settings/LocalizationSettings", keys);
         HybridInput.RegisterInterloper(null);
         HybridInput.TouchscreenOffset = Vector2.zero;
         HybridInput.MirrorTouchscreenOffset = false;
@@ -44,6 +47,11 @@ static class Play
     public static void Tap(float x, float y) { Drag(new Vector2(x, y)); }
 
     public static Touch T(int id, float x, float y, TouchPhase phase) { return new Touch(id, Screen(x, y), phase); }
+
+    public static Transform Named(string name)
+    {
+        return (Transform)System.Array.Find(Object.FindObjectsOfType(typeof(Transform)), t => t.name == name);
+    }
 
     public static bool Playing(AudioClip clip)
     {

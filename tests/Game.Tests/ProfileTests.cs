@@ -7,9 +7,10 @@ public class ProfileTests
 {
     static StateString s_loc;
     static StateBool s_visited;
+    static StateInt s_count;
     static GameObject s_gui;
 
-    static T Var<T>(string name) where T : ScriptableObject
+    internal static T Var<T>(string name) where T : ScriptableObject
     {
         T v = ScriptableObject.CreateInstance<T>();
         v.name = name;
@@ -17,7 +18,7 @@ public class ProfileTests
     }
 
     /// <summary> Adds a component with its serialized fields set before Awake, as a scene load does. </summary>
-    static T Add<T>(GameObject go, params object[] fields) where T : Component
+    internal static T Add<T>(GameObject go, params object[] fields) where T : Component
     {
         bool active = go.active;
         go.active = false;
@@ -43,22 +44,29 @@ public class ProfileTests
         SystemGUI.NotifyProfilesCorrupted = false;
         s_loc = Var<StateString>("location");
         s_visited = Var<StateBool>("visited Hall");
+        s_count = Var<StateInt>("count");
         GameObject m = new GameObject("Machinery");
         Object.DontDestroyOnLoad(m);
-        Add<StateManager>(m, "m_variables", new StateVariable[] { s_loc, s_visited }, "m_currentLocationVar", s_loc);
+        Add<StateManager>(m, "m_variables", new StateVariable[] { s_loc, s_visited, s_count }, "m_currentLocationVar", s_loc);
         m.AddComponent<MeshRenderer>();
         Add<FullscreenFader>(m);
         Add<SceneLoader>(m);
+        Add<SkippableLockout>(m);
         OptionBool option = null;
         if (noProfiles)
         {
             option = Var<OptionBool>("noProfiles");
             UnityHost.SetField(option, "m_value", true);
         }
+        LocalizationSettings texts = ScriptableObject.CreateInstance<LocalizationSettings>();
+        UnityHost.SetField(texts, "m_mode", LocalizationMode.Disabled);
+        UnityHost.RegisterResource("Build Settings/LocalizationSettings", texts);
         s_gui = new GameObject("SystemGUI");
         Object.DontDestroyOnLoad(s_gui);
+        GameObject blocker = new GameObject("Blocker");
+        blocker.transform.parent = s_gui.transform;
         Add<SystemGUI>(s_gui, "m_guiSkin", ScriptableObject.CreateInstance<GUISkin>(), "m_adModes", new string[0],
-            "m_inputBlocker", s_gui.AddComponent<BoxCollider>(), "m_noProfilesOption", option);
+            "m_inputBlocker", blocker.AddComponent<BoxCollider>(), "m_noProfilesOption", option);
         ScriptableRect area = ScriptableObject.CreateInstance<ScriptableRect>();
         SystemGUIMenu main = Add<SystemGUIMenu>(s_gui, "m_menuName", "main", "m_area", area);
         Add<PlayButton>(s_gui, "m_menu", new SystemGUIMenuSignup { menu = main }, "m_startScene", "Start",
@@ -92,7 +100,6 @@ public class ProfileTests
     public void FirstRunCreatesTheProfileFromTheTypedName()
     {
         Title();
-        File.WriteAllLines("/tmp/t3/log.txt", UnityHost.Log); File.AppendAllText("/tmp/t3/log.txt", SystemGUI.GetCurrentMode() + "|" + SystemGUI.IsOpen + "|" + UnityHost.Screen() + "|" + Application.loadedLevelName);
         Assert.Contains("What is your Name?", UnityHost.Labels);
         Type("   ");
         Assert.Contains("Please choose a different name.", UnityHost.Labels);
@@ -105,5 +112,117 @@ public class ProfileTests
         Type("ann");
         Assert.Contains("Please choose a different name.", UnityHost.Labels);
         Assert.Single(ProfileManager.Profiles);
+    }
+
+    [Fact]
+    public void ProfilesMenuChoosesAndDeletesThroughTheConfirmation()
+    {
+        Title();
+        Type("Ann");
+        Click("Not you?");
+        Click("New Profile");
+        Type("Bob");
+        Assert.Contains("Bob", UnityHost.Labels);
+        Click("Not you?");
+        Assert.Contains("Choose a Profile", UnityHost.Labels);
+        Click("Ann");
+        Assert.Equal("Ann", ProfileManager.CurrentProfile.Name);
+        Assert.Contains("Ann", UnityHost.Labels);
+        Click("Not you?");
+        Click("");
+        Assert.Contains("Are you sure you want to delete this profile?", UnityHost.Labels);
+        Click("No, don't delete");
+        Assert.Equal(2, ProfileManager.Profiles.Length);
+        Click("");
+        Click("Yes, delete");
+        Assert.Equal("Bob", Assert.Single(ProfileManager.Profiles).Name);
+        Assert.Null(ProfileManager.CurrentProfile);
+        Assert.DoesNotContain("Cancel", UnityHost.Buttons);
+        Click("Bob");
+        Assert.Equal("main", SystemGUI.GetCurrentMode());
+        Assert.Contains("Bob", UnityHost.Labels);
+    }
+
+    [Fact]
+    public void PlayContinueAndNewGame()
+    {
+        Title(noProfiles: true);
+        Assert.Equal("", ProfileManager.CurrentProfile.Name);
+        Assert.DoesNotContain("New Game", UnityHost.Buttons);
+        Click("Play");
+        Assert.Equal("Start", Application.loadedLevelName);
+        Node.LoadNode("Hall");
+        UnityHost.Run(0.5f);
+        Assert.True(s_visited.Value);
+        Application.LoadLevel("Title");
+        UnityHost.Run(1);
+        Click("Continue");
+        Assert.Equal("Hall", Application.loadedLevelName);
+        Application.LoadLevel("Title");
+        UnityHost.Run(1);
+        Click("New Game");
+        Click("Yes");
+        Assert.Equal("Start", Application.loadedLevelName);
+        Assert.False(s_visited.Value);
+        Assert.Equal("", Assert.Single(ProfileManager.Profiles).Name);
+        Assert.Contains("location\tStart", File.ReadAllLines(ProfileManager.CurrentProfile.Folder + "state"));
+    }
+
+    [Fact]
+    public void DamagedProfileIsDroppedAndTheTitleSaysSo()
+    {
+        Title();
+        Type("Ann");
+        Click("Not you?");
+        Click("New Profile");
+        Type("Bob");
+        ProfileManager.CurrentProfile.Save();
+        File.WriteAllLines(ProfileManager.Profiles[0].Folder + "state", new[] { "7", "count\tmany" });
+        Title(keepDisk: true);
+        Assert.Contains("One or more profiles are corrupted. The corrupted profiles have been lost.", UnityHost.Labels);
+        Click("Ok");
+        Assert.Equal("profiles", SystemGUI.GetCurrentMode());
+        Assert.Equal("Bob", Assert.Single(ProfileManager.Profiles).Name);
+        Assert.Equal("Bob", ProfileManager.CurrentProfile.Name);
+    }
+
+    [Fact]
+    public void NodeSaveActionCriticalQueueAndProfileOptionsWriteTheProfile()
+    {
+        Title();
+        OptionBool hard = Var<OptionBool>("hard");
+        OptionSet hardSet = Var<OptionSet>("Hard");
+        hardSet.m_setters = new[] { new OptionSetter(hard) { m_boolValue = true } };
+        Add<OptionManager>(new GameObject("Options"), "m_masterSetList", new[] { hardSet }, "m_defaultBuildLayer", new OptionSet[0]);
+        Type("Ann");
+        string state = ProfileManager.CurrentProfile.Folder + "state";
+        Node.LoadNode("Hall");
+        UnityHost.Run(0.5f);
+        Assert.Contains("location\tHall", File.ReadAllLines(state));
+
+        GameObject q = new GameObject("Queue");
+        SetStateVarsAction count = q.AddComponent<SetStateVarsAction>();
+        count.m_sets = new[] { new StateVariableSetter(s_count) };
+        ActionQueue queue = q.AddComponent<ActionQueue>();
+        queue.m_actions = new ActionQueueElement[] { count, q.AddComponent<SaveAction>(), count };
+        queue.MakeCritical();
+        queue.StartActionQueue();
+        UnityHost.Run(0.5f);
+        Assert.Equal(2, s_count.Value);
+        Assert.Contains("count\t1", File.ReadAllLines(state));
+        queue.m_actions = new ActionQueueElement[] { count };
+        queue.MakeCritical();
+        queue.StartActionQueue();
+        UnityHost.Run(0.5f);
+        Assert.Contains("count\t3", File.ReadAllLines(state));
+
+        OptionManager.Add(hardSet, OptionLayer.Profile);
+        Assert.True(hard.Value);
+        Assert.Equal(new[] { "Hard" }, File.ReadAllLines(ProfileManager.CurrentProfile.Folder + "profileOptions"));
+        OptionManager.Remove(hardSet, OptionLayer.Profile, true);
+        s_count.Value = 9;
+        ProfileManager.CurrentProfile.Load();
+        Assert.Equal(3, s_count.Value);
+        Assert.Contains(OptionManager.GetActiveOptionSets(), a => a.Set == hardSet && a.Layer == OptionLayer.Profile);
     }
 }

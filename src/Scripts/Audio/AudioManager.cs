@@ -58,6 +58,7 @@ public class AudioManager : MonoBehaviour
 		return PlaySFX(clips[Random.Range(0, clips.Length)], continueOverLevelLoad);
 	}
 
+	/// <summary> Asks for music at a priority; it plays while no higher request is outstanding </summary>
 	public static AudioRequest PlayBGM(AudioClip clip, int priority)
 	{
 		return Request(Instance.m_bgmRequests, clip, priority);
@@ -73,6 +74,7 @@ public class AudioManager : MonoBehaviour
 		if (s_instance) s_instance.m_bgmRequests.Remove(request);
 	}
 
+	/// <summary> Cancels a request of that clip </summary>
 	public static void CancelBGM(AudioClip clip)
 	{
 		if (s_instance) Cancel(s_instance.m_bgmRequests, clip);

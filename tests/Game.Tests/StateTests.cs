@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary> Issue 3, meta states: a MetaState follows its checks, and what it controls follows it. </summary>
+public class StateTests
+{
+    [Fact]
+    public void MetaStateAndItsControlledComponentsFollowTheVariables()
+    {
+        UnityHost.Reset();
+        StateBool open = ProfileTests.Var<StateBool>("door open");
+        StateInt count = ProfileTests.Var<StateInt>("count");
+        ProfileTests.Add<StateManager>(new GameObject("State"), "m_variables", new StateVariable[] { open, count });
+        new GameObject("Lockout").AddComponent<SkippableLockout>();
+
+        GameObject node = new GameObject("Node");
+        ProfileTests.Add<Node>(node, "m_titleInitOnly", true, "m_saveOnArrival", false);
+        node.AddComponent<NodeComplete>().m_checks = new[] { new StateVariableChecker { m_int = count, m_intValue = 1 } };
+        Animation badge = new GameObject("Badge").AddComponent<Animation>();
+        badge.clip = new AnimationClip("pop", 1);
+        badge.gameObject.AddComponent<NodeCompleteBadge>();
+
+        GameObject door = new GameObject("Door");
+        ProfileTests.Add<MetaState>(door, "m_states", new[]
+        {
+            new MetaStateInfo(null) { id = 0 },
+            new MetaStateInfo(null) { id = 1, checks = new[] { new StateVariableChecker { m_bool = open } } }
+        });
+        SetStateVarsAction add = door.AddComponent<SetStateVarsAction>();
+        add.m_sets = new[] { new StateVariableSetter(count) };
+        ActionQueue queue = door.AddComponent<ActionQueue>();
+        queue.m_actions = new ActionQueueElement[] { add };
+        door.AddComponent<ClickLauncher>().m_queues = new[] { new LaunchInfo { msiID = 0 }, new LaunchInfo { msiID = 1, actionQueue = queue } };
+        GameObject look = new GameObject("Look");
+        look.transform.parent = door.transform;
+        MeshRenderer mesh = look.AddComponent<MeshRenderer>();
+        look.AddComponent<Appearance>().m_vis = new[] { new AppearanceInfo { msiID = 0, enabled = false }, new AppearanceInfo { msiID = 1 } };
+        VarBGM music = look.AddComponent<VarBGM>();
+        music.m_bgm = new AudioClip();
+        music.m_info = new[] { new LinkedBool { msiID = 0 }, new LinkedBool { msiID = 1, val = true } };
+        UnityHost.Step();
+        AudioSource bgm = GameObject.Find("Audio Manager").GetComponent<AudioSource>();
+
+        Assert.False(mesh.enabled);
+        Assert.Equal(2, door.layer);
+        Assert.Null(bgm.clip);
+
+        open.Value = true;
+        UnityHost.Step();
+        Assert.True(mesh.enabled);
+        Assert.Equal(0, door.layer);
+        Assert.Same(music.m_bgm, bgm.clip);
+        Assert.False(badge.isPlaying);
+
+        door.SendMessage("OnInputUp", Vector2.zero);
+        UnityHost.Run(0.2f);
+        Assert.Equal(1, count.Value);
+        Assert.True(badge.isPlaying);
+
+        open.Value = false;
+        UnityHost.Step();
+        Assert.False(mesh.enabled);
+        Assert.False(bgm.isPlaying);
+    }
+}
