@@ -4,8 +4,8 @@ using Xunit;
 
 public class HiddenObjectTests
 {
-    StateBoolArray m_found = Bar.Make<StateBoolArray>("hoFound");
-    StateBool m_gotLamp = Bar.Make<StateBool>("gotLamp");
+    StateBoolArray m_found;
+    StateBool m_gotLamp;
     HiddenObjectScene m_scene;
     HiddenObject[] m_objects;
     HiddenObjectLabel[] m_labels = new HiddenObjectLabel[3];
@@ -17,6 +17,8 @@ public class HiddenObjectTests
     void World()
     {
         Play.World();
+        m_found = Bar.Make<StateBoolArray>("hoFound");
+        m_gotLamp = Bar.Make<StateBool>("gotLamp");
         Bar.State(m_found, m_gotLamp);
         Build();
     }
@@ -82,6 +84,7 @@ public class HiddenObjectTests
     void Find(HiddenObject o)
     {
         Play.Tap(o.transform.position.x, o.transform.position.y);
+        System.Console.WriteLine("DBGF " + o.name + o.transform.position + HybridInput.LastHovered + o.gameObject.layer);
         UnityHost.Run(3);
     }
 
@@ -117,15 +120,14 @@ public class HiddenObjectTests
             if (t.parent == null && t.name != "State" && t.name != "Camera" && t.name != "Input") Object.Destroy(t.gameObject);
         }
         UnityHost.Step();
-        System.Console.WriteLine("DBG1 " + m_found.Serialize() + " " + ProfileManager.CurrentProfile.Folder);
         ProfileManager.CurrentProfile = ProfileManager.CurrentProfile;
-        System.Console.WriteLine("DBG2 " + m_found.Serialize());
         Build();
         Assert.Equal(picks, Picks);
         Assert.Equal(3, Chosen.Length);
         Assert.Equal(labels, Labels);
 
         foreach (HiddenObject o in Chosen) Find(o);
+        System.Console.WriteLine("DBG " + Labels + string.Join(",", m_strikeouts.Select(s => s.renderer.enabled + "" + s.m_rightBorder)) + string.Join(",", m_objects.Select(o => o.gameObject.active + "" + o.ChosenIndex)) + m_fanfare.Runs);
         Assert.All(m_strikeouts, s => Assert.True(s.renderer.enabled));
         Assert.Equal(1, m_fanfare.Runs);
         Assert.Equal(1, m_after.Runs);
@@ -150,3 +152,4 @@ public class HiddenObjectTests
         Assert.False(cup.gameObject.active);
     }
 }
+

@@ -31,14 +31,17 @@ public class ProfileTests
         return c;
     }
 
-    /// <summary> The kept machinery (state, scene loader, system menus), then the title scene. </summary>
+    /// <summary> The kept machinery (state, scene loader, system menus), then the title scene; keepDisk: a restart. </summary>
     static void Title(bool noProfiles = false, bool keepDisk = false)
     {
         string disk = Application.persistentDataPath;
         UnityHost.Reset();
         if (keepDisk)
         {
-            foreach (string f in Directory.GetFileSystemEntries(disk)) { Directory.Move(f, Path.Combine(Application.persistentDataPath, Path.GetFileName(f))); }
+            foreach (string f in Directory.GetFileSystemEntries(disk))
+            {
+                Directory.Move(f, Path.Combine(Application.persistentDataPath, Path.GetFileName(f)));
+            }
         }
         ProfileManager.CurrentProfile = null;
         SystemGUI.NotifyProfilesCorrupted = false;
@@ -125,8 +128,13 @@ public class ProfileTests
         Assert.Contains("Bob", UnityHost.Labels);
         Click("Not you?");
         Assert.Contains("Choose a Profile", UnityHost.Labels);
+        int bobSeed = StateManager.HOSeed();
         Click("Ann");
         Assert.Equal("Ann", ProfileManager.CurrentProfile.Name);
+        Assert.NotEqual(bobSeed, StateManager.HOSeed());
+        ProfileManager.CurrentProfile = ProfileManager.Profiles[1];
+        Assert.Equal(bobSeed, StateManager.HOSeed());
+        ProfileManager.CurrentProfile = ProfileManager.Profiles[0];
         Assert.Contains("Ann", UnityHost.Labels);
         Click("Not you?");
         Click("");
@@ -184,6 +192,29 @@ public class ProfileTests
         Assert.Equal("profiles", SystemGUI.GetCurrentMode());
         Assert.Equal("Bob", Assert.Single(ProfileManager.Profiles).Name);
         Assert.Equal("Bob", ProfileManager.CurrentProfile.Name);
+    }
+
+    [Fact]
+    public void PlayOnADamagedCurrentProfileStartsItAfresh()
+    {
+        Title();
+        Type("Ann");
+        Click("Not you?");
+        Click("New Profile");
+        Type("Bob");
+        s_count.Value = 5;
+        ProfileManager.CurrentProfile.Save();
+        File.WriteAllLines(ProfileManager.CurrentProfile.Folder + "state", new[] { "7", "count" });
+        ProfileManager.CurrentProfile = ProfileManager.Profiles[1];
+        Assert.True(ProfileManager.CurrentProfile.Corrupted);
+        Click("Play");
+        Assert.Contains("One or more profiles are corrupted. The corrupted profiles have been lost.", UnityHost.Labels);
+        Click("Ok");
+        Assert.Equal("main", SystemGUI.GetCurrentMode());
+        Assert.Equal("Bob", ProfileManager.CurrentProfile.Name);
+        Assert.False(ProfileManager.CurrentProfile.Corrupted);
+        Assert.Equal(0, s_count.Value);
+        Assert.Equal(2, ProfileManager.Profiles.Length);
     }
 
     [Fact]

@@ -1,30 +1,24 @@
 using UnityEngine;
 using Xunit;
+using A = ActionTests;
 
-/// <summary> Queues launched by taps and node arrival; popups, effects and scene helpers </summary>
+/// <summary> Queues launched by taps and node arrival; effects and scene helpers </summary>
 public class SceneActionTests
 {
+    /// <summary> A queue of one Mark: its runs tell whether the queue was started </summary>
     static Mark Marked(string name)
     {
         GameObject go = new GameObject(name);
         Mark mark = go.AddComponent<Mark>();
-        ActionTests.Queue(go, mark);
+        A.Queue(go, mark);
         return mark;
-    }
-
-    static MetaState Meta(GameObject go, StateBool when)
-    {
-        MetaState ms = go.AddComponent<MetaState>();
-        ms.States = new[] { new MetaStateInfo(ms), new MetaStateInfo(ms) { id = 1, checks = new[] { new StateVariableChecker { m_bool = when } } } };
-        ms.Sync();
-        return ms;
     }
 
     [Fact]
     public void TapStartsTheQueueOfItsStateAndAWrongItemItsWrongItemQueue()
     {
         Play.World();
-        StateBool open = ActionTests.Var("open"), gotKey = ActionTests.Var("gotKey"), gotLamp = ActionTests.Var("gotLamp");
+        StateBool open = A.Var("open"), gotKey = A.Var("gotKey"), gotLamp = A.Var("gotLamp");
         Bar.State(open, gotKey, gotLamp);
         InventoryItem key = Bar.Item("Key"), lamp = Bar.Item("Lamp");
         key.m_enablers = new[] { gotKey };
@@ -32,13 +26,15 @@ public class SceneActionTests
         gotKey.Value = gotLamp.Value = true;
         ClickLauncher door = Play.Box<ClickLauncher>("Door", 200, 0, 0, 100);
         ItemClickLauncher itemDoor = door.gameObject.AddComponent<ItemClickLauncher>();
-        Meta(door.gameObject, open);
-        Mark closedRun = Marked("closed"), openRun = Marked("open"), right = Marked("right"), wrong = Marked("wrong");
+        MetaState ms = door.gameObject.AddComponent<MetaState>();
+        ms.States = new[] { new MetaStateInfo(ms), new MetaStateInfo(ms) { id = 1, checks = new[] { new StateVariableChecker { m_bool = open } } } };
+        ms.Sync();
+        Mark closedRun = Marked("closed"), openRun = Marked("open"), wrong = Marked("wrong");
         door.m_queues[0].actionQueue = closedRun.GetComponent<ActionQueue>();
         door.m_queues[1].actionQueue = openRun.GetComponent<ActionQueue>();
         itemDoor.m_item = key;
         itemDoor.m_info[0].val = itemDoor.m_info[1].val = true;
-        itemDoor.m_actionQueue = right.GetComponent<ActionQueue>();
+        itemDoor.m_actionQueue = Marked("right").GetComponent<ActionQueue>();
         itemDoor.m_wrongItemActionQueue = wrong.GetComponent<ActionQueue>();
         new Bar(key, lamp);
 
@@ -49,27 +45,24 @@ public class SceneActionTests
         Assert.Equal(1, openRun.Runs);
         Play.Drag(new Vector2(0, -300), new Vector2(200, 0));   // the lamp from the second slot onto the door
         Assert.Equal(1, wrong.Runs);
-        Assert.Equal(0, right.Runs);
         Assert.Equal(1, openRun.Runs);
+        Assert.Equal(0, itemDoor.m_actionQueue.GetComponent<Mark>().Runs);
     }
 
     [Fact]
-    public void ArrivingAtANodePromptsItsFirstResponderCriticalWhenNeeded()
+    public void ArrivingAtANodePromptsItsFirstResponderCriticalWhenNeededAndSavesAtItsEnd()
     {
         UnityHost.Reset();
-        StateBool v = ActionTests.Var("v");
-        UserProfile profile = ActionTests.Profile(v);
+        StateBool v = A.Var("v");
+        UserProfile profile = A.Profile(v);
         ActionQueue queue = null;
         UnityHost.RegisterScene("hall", delegate
         {
             GameObject go = new GameObject("responder queue");
-            SetStateVarsAction set = ActionTests.Act<SetStateVarsAction>(go);
-            set.m_sets = new[] { new StateVariableSetter(v) };
-            WaitForSecondsAction wait = ActionTests.Act<WaitForSecondsAction>(go);
-            wait.m_seconds = 1;
-            queue = ActionTests.Queue(go, set, wait);
+            queue = A.Queue(go, A.Act<SetStateVarsAction>(go, s => s.m_sets = new[] { new StateVariableSetter(v) }),
+                A.Act<WaitForSecondsAction>(go, w => w.m_seconds = 1));
             queue.CheckRequiresCritical();
-            GameObject node = ActionTests.Inactive("node");
+            GameObject node = A.Inactive("node");
             PromptableLauncher responder = node.AddComponent<PromptableLauncher>();
             node.AddComponent<MetaState>().Reset();
             responder.m_queues[0].actionQueue = queue;
@@ -81,8 +74,7 @@ public class SceneActionTests
         });
         Node.LoadNode("hall");
         UnityHost.Step();
-        Assert.True(v.Value);
-        Assert.True(queue.IsCritical);
+        Assert.True(v.Value && queue.IsCritical);
         UnityHost.Run(1.1f);
         Assert.False(queue.IsCritical);
         Assert.Contains("v\tTrue", System.IO.File.ReadAllText(profile.Folder + "state"));
@@ -92,8 +84,8 @@ public class SceneActionTests
     public void MeshParticlesFallOnTrianglesByAreaAndStopDuringLockout()
     {
         UnityHost.Reset();
-        ActionTests.Add<SkippableLockout>("lockout");
-        GameObject go = ActionTests.Inactive("sparks");
+        A.Add<SkippableLockout>("lockout");
+        GameObject go = A.Inactive("sparks");
         ParticleEmitter pe = go.AddComponent<ParticleEmitter>();
         pe.emit = false;
         pe.minEmission = pe.maxEmission = 100;
@@ -107,7 +99,7 @@ public class SceneActionTests
         Particle[] ps = pe.particles;
         Assert.True(ps.Length > 90);
         Assert.All(ps, p => Assert.True(p.position.x + p.position.y <= 1.001f || p.position.x >= 10 && p.position.x + p.position.y <= 30.001f));
-        Assert.True(System.Array.FindAll(ps, p => p.position.x >= 10).Length > ps.Length * 0.9f);
+        Assert.True(System.Array.FindAll(ps, p => p.position.x >= 10).Length > ps.Length * 0.9f);   // by area
 
         SkippableLockout.Add();
         UnityHost.Run(1);
@@ -117,26 +109,19 @@ public class SceneActionTests
         Assert.True(pe.particles.Length > ps.Length + 40);
     }
 
-    class Pressed : MonoBehaviour
-    {
-        public int m_count;
-        void OnButtonPressed() { m_count++; }
-    }
-
     [Fact]
     public void InteractTipShowsAfterIdleOrMissedTapsAndHidesAgain()
     {
         Play.World();
         Bar.State();
         new Bar();
-        ActionTests.Add<SkippableLockout>("lockout");
+        A.Add<SkippableLockout>("lockout");
         SkippableLockout.Add();
         SkippableLockout.Subtract();
         GameObject icon = UnityHost.Prefab("icon"), glyph = UnityHost.Prefab("glyph", typeof(MeshRenderer), typeof(InteractIcon));
         glyph.transform.parent = icon.transform;
-        ActionTests.Add<InteractTipManager>("tips").m_interactIconPrefabs = new[] { icon };
-        InteractTip tip = Play.Box<InteractTip>("chest", 200, 0, 0, 100);
-        tip.m_info = new[] { new InteractTipState() };
+        A.Add<InteractTipManager>("tips").m_interactIconPrefabs = new[] { icon };
+        Play.Box<InteractTip>("chest", 200, 0, 0, 100).m_info = new[] { new InteractTipState() };
 
         UnityHost.Run(20);
         Assert.Empty(Object.FindObjectsOfType(typeof(InteractIcon)));
@@ -153,58 +138,53 @@ public class SceneActionTests
         Assert.Empty(Object.FindObjectsOfType(typeof(InteractIcon)));
     }
 
+    class Pressed : MonoBehaviour
+    {
+        public int m_count;
+        void OnButtonPressed() { m_count++; }
+    }
+
     [Fact]
-    public void BackButtonClosesTheZoomupElseTapsTheBackHotspot()
+    public void GuiItemsFollowTheGuiBackButtonAndEffectHelpers()
     {
         Play.World();
-        Zoomup zoomup = ActionTests.Add<Zoomup>("zoomup");
-        zoomup.m_zoomTime = 0;
+        A.Add<MeshRenderer>("fader").gameObject.AddComponent<FullscreenFader>();
+        GameGUIItem item = Play.Box<MeshRenderer>("item", 0, 0, 0, 10).gameObject.AddComponent<GameGUIItem>();
+        FadingGUIItem fading = Play.Box<MeshRenderer>("fading", 0, 100, 0, 10).gameObject.AddComponent<FadingGUIItem>();
+        Pressed pressed = Play.Box<Pressed>("button", 0, -100, 0, 10);
+        pressed.gameObject.AddComponent<Button3D>();
         Play.Box<MeshRenderer>("back", -400, -300, 0, 50).gameObject.AddComponent<BackButton>();
         ClickLauncher hall = Play.Box<ClickLauncher>("to hall", 0, 300, 0, 50);
         hall.gameObject.AddComponent<MetaState>().Reset();
         Mark back = Marked("back");
         hall.m_queues[0].actionQueue = back.GetComponent<ActionQueue>();
         BackButton.BackHotspot = hall.GetComponent<Collider>();
+        Zoomup zoomup = A.Add<Zoomup>("zoomup");
+        DecalScroller decal = A.Add<MeshRenderer>("decal").gameObject.AddComponent<DecalScroller>();
+        decal.m_bgScrollRate = new Vector2(0.5f, 0);
+        decal.m_decalScrollRate = new Vector2(0, 0.25f);
+        Animation anim = A.Anim("prestarted", 2);
+        anim.gameObject.AddComponent<AnimationPrestarter>().m_startTime = 1.5f;
+        ParticleEmitter pe = A.Add<ParticleEmitter>("prestarted sparks");
+        pe.gameObject.AddComponent<ParticlePrestarter>();
+        A.Anim("once", 0.5f).gameObject.AddComponent<DestroyAfterAnimation>();
+
+        UnityHost.Step();
+        Assert.True(anim["prestarted"].enabled && anim["prestarted"].time >= 1.5f);
+        Assert.True(pe.particles.Length > 100);
         zoomup.Open();
-        Play.Tap(-400, -300);
+        UnityHost.Run(1);
+        Assert.Equal(0.5f, decal.renderer.material.GetTextureOffset("_MainTex").x, 0.05f);
+        Assert.Equal(0.25f, decal.renderer.material.GetTextureOffset("_Decal").y, 0.05f);
+        Assert.Null(Play.Named("once"));
+        Assert.Equal(1, fading.renderer.material.color.a);
+        Play.Tap(0, -100);
+        Assert.Equal(1, pressed.m_count);
+        Play.Tap(-400, -300);                        // back: closes the zoomup first
         Assert.Null(Zoomup.Current);
         Assert.Equal(0, back.Runs);
         Play.Tap(-400, -300);
         Assert.Equal(1, back.Runs);
-    }
-
-    [Fact]
-    public void GuiItemsFollowTheGuiAndEffectHelpersDoTheirThing()
-    {
-        Play.World();
-        GameObject fader = new GameObject("fader");
-        fader.AddComponent<MeshRenderer>();
-        fader.AddComponent<FullscreenFader>();
-        GameGUIItem item = Play.Box<MeshRenderer>("item", 0, 0, 0, 10).gameObject.AddComponent<GameGUIItem>();
-        FadingGUIItem fading = Play.Box<MeshRenderer>("fading", 0, 100, 0, 10).gameObject.AddComponent<FadingGUIItem>();
-        Pressed pressed = Play.Box<Pressed>("button", 0, -100, 0, 10);
-        pressed.gameObject.AddComponent<Button3D>();
-        DecalScroller decal = ActionTests.Add<MeshRenderer>("decal").gameObject.AddComponent<DecalScroller>();
-        decal.m_bgScrollRate = new Vector2(0.5f, 0);
-        decal.m_decalScrollRate = new Vector2(0, 0.25f);
-        Animation anim = ActionTests.Anim("prestarted", 2);
-        anim.gameObject.AddComponent<AnimationPrestarter>().m_startTime = 1.5f;
-        ParticleEmitter pe = ActionTests.Add<ParticleEmitter>("prestarted sparks");
-        pe.gameObject.AddComponent<ParticlePrestarter>();
-        Animation once = ActionTests.Anim("once", 0.5f);
-        once.gameObject.AddComponent<DestroyAfterAnimation>();
-
-        UnityHost.Step();
-        Assert.True(anim["prestarted"].enabled);
-        Assert.True(anim["prestarted"].time >= 1.5f);
-        Assert.True(pe.particles.Length > 100);
-        UnityHost.Run(1);
-        Assert.Equal(0.5, decal.renderer.material.GetTextureOffset("_MainTex").x, 1);
-        Assert.Equal(0.25, decal.renderer.material.GetTextureOffset("_Decal").y, 1);
-        Assert.False(once);
-        Assert.Equal(1, fading.renderer.material.color.a);
-        Play.Tap(0, -100);
-        Assert.Equal(1, pressed.m_count);
 
         GameGUIManager.Visible = false;
         UnityHost.Step();
@@ -217,7 +197,6 @@ public class SceneActionTests
         Assert.Equal(1, pressed.m_count);
         GameGUIManager.Interactive = true;
         UnityHost.Step();
-        Assert.True(item.renderer.enabled);
-        Assert.Equal(0, item.gameObject.layer);
+        Assert.True(item.renderer.enabled && item.gameObject.layer == 0);
     }
 }

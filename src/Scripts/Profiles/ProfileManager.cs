@@ -42,7 +42,7 @@ public static class ProfileManager
         }
     }
 
-    /// <summary> A new profile, or null if the name is taken or cannot name a folder. </summary>
+    /// <summary> A new profile holding a new game, or null if the name is taken or cannot name a folder. </summary>
     public static UserProfile CreateProfile(string name)
     {
         if (name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0
@@ -52,6 +52,8 @@ public static class ProfileManager
         }
         UserProfile profile = new UserProfile(name);
         Directory.CreateDirectory(profile.Folder);
+        profile.Load();
+        profile.Save();
         s_profiles.Add(profile);
         return profile;
     }
@@ -61,7 +63,7 @@ public static class ProfileManager
     {
         List<UserProfile> known = s_profiles;
         s_profiles = new List<UserProfile>();
-        string[] folders = Directory.Exists(Paths.GameAppDataPath) ? Directory.GetDirectories(Paths.GameAppDataPath, "*" + UserProfile.kExtension) : new string[0];
+        string[] folders = Directory.GetDirectories(Paths.GameAppDataPath, "*" + UserProfile.kExtension);
         Array.Sort(folders, StringComparer.Ordinal);
         foreach (string folder in folders)
         {
