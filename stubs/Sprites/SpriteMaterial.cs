@@ -4,5 +4,4 @@ using UnityEngine;
 /// <summary> The atlas a Sprite draws its SpriteUVs from </summary>
 public class SpriteMaterial : ScriptableObject
 {
-    public Texture2D m_atlas;
 }

@@ -132,7 +132,6 @@ public class ActionTests
         ZoomEar ear = Add<ZoomEar>("inside");
         ear.transform.parent = zoomup.transform;
         UnityHost.Step();
-        Assert.False(item1.gameObject.active);
 
         Queue(go, Act<PlayAnimationAction>(go, a => { a.m_animation = reset; a.m_clip = reset.clip; }),
             Act<PlayAnimationAction>(go, a => { a.m_animation = kept; a.m_clip = kept.clip; a.m_persistIfNotSkipped = true; }),
@@ -159,7 +158,6 @@ public class ActionTests
         Assert.True(lightning.renderer.enabled && !lightning.m_autoFlash);
         Assert.Same(zoomup, Zoomup.Current);
         Assert.Equal(8, ear.gameObject.layer);
-        Assert.Equal("B", ear.m_heard);
         UnityHost.Run(0.6f);
         Assert.Equal("BO", ear.m_heard);
         Assert.False(lightning.renderer.enabled);

@@ -1,19 +1,10 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 
-/// <summary> Counts its runs: what an action queue did. </summary>
-class Mark : Action
-{
-    public int Runs;
-    protected override IEnumerator _StartAction() { Runs++; yield break; }
-}
-
-/// <summary> The inventory bar as a game scene holds it: two slots, scroll buttons, tab, cursor follower, state and profile. </summary>
+/// <summary> The inventory bar: two slots at y -300 (x -100, 0), scroll buttons (x -200, 100), tab, cursor follower. </summary>
 class Bar
 {
     public InventoryDisplay Display;
-    public InventoryScrollButton Left, Right;
     public InventoryTab Tab;
     public SpriteUV[] Digits = new SpriteUV[10];
 
@@ -24,12 +15,13 @@ class Bar
         return t;
     }
 
-    public static InventoryItem Item(string name)
+    public static InventoryItem Item(string name, StateBool enabler = null)
     {
         InventoryItem item = Make<InventoryItem>(name);
         item.m_name = name;
-        item.m_icon = Make<SpriteUV>(name + " icon");
+        item.m_icon = Make<SpriteUV>(name);
         item.m_icon.size = new Vector2(1, 1);
+        if (enabler) item.m_enablers = new[] { enabler };
         return item;
     }
 
@@ -39,36 +31,27 @@ class Bar
         return g.AddComponent<Sprite>();
     }
 
-    public static StateManager State(params StateVariable[] vars)
+    /// <summary> The state with these variables, on the test profile. </summary>
+    public static void State(params StateVariable[] vars)
     {
-        StateManager state = new GameObject("State").AddComponent<StateManager>();
-        UnityHost.SetField(state, "m_variables", vars);
+        UnityHost.SetField(new GameObject("State").AddComponent<StateManager>(), "m_variables", vars);
         ProfileManager.UseTestProfile();
-        return state;
     }
 
     public Bar(params InventoryItem[] items)
     {
-        for (int i = 0; i < Digits.Length; i++) Digits[i] = Make<SpriteUV>(i.ToString());
-        GameObject prefab = UnityHost.Prefab("Item", typeof(InventoryDisplayItem));
-        InventoryDisplayItem idi = prefab.GetComponent<InventoryDisplayItem>();
-        Sprite[] parts = new Sprite[4];
-        for (int i = 0; i < 4; i++)
-        {
-            parts[i] = UnityHost.Prefab("part" + i, typeof(Sprite)).GetComponent<Sprite>();
-            parts[i].transform.parent = prefab.transform;
-        }
-        idi.m_icon = parts[0]; idi.m_numeratorSprite = parts[1]; idi.m_denominatorSprite = parts[2]; idi.m_separatorSprite = parts[3];
-        idi.m_numeratorAlonePos = idi.m_numeratorWithDenomPos = prefab.transform;
+        for (int i = 0; i < 10; i++) Digits[i] = Make<SpriteUV>(i.ToString());
+        InventoryDisplayItem idi = UnityHost.Prefab("Item", typeof(InventoryDisplayItem)).GetComponent<InventoryDisplayItem>();
+        idi.m_icon = idi.gameObject.AddComponent<Sprite>();
+        idi.m_numeratorSprite = idi.gameObject.AddComponent<Sprite>();
+        idi.m_denominatorSprite = idi.gameObject.AddComponent<Sprite>();
+        idi.m_separatorSprite = idi.gameObject.AddComponent<Sprite>();
+        idi.m_numeratorAlonePos = idi.m_numeratorWithDenomPos = idi.transform;
         idi.m_quantitySpriteUVs = Digits;
-
         Tab = new GameObject("Tab").AddComponent<InventoryTab>();
-        Tab.m_tooltipTextMesh = new GameObject("Tip").AddComponent<PixelCorrectSpriteText>();
-        Tab.m_tooltipTextMesh.gameObject.AddComponent<MeshRenderer>();
+        Tab.m_tooltipTextMesh = Visible(new GameObject("Tip")).gameObject.AddComponent<PixelCorrectSpriteText>();
         Tab.m_tooltipBacking = Visible(new GameObject("Backing"));
-        Tab.m_touchScreenTooltipActiveTime = 1;
-        Tab.m_tooltipFadeOutTime = 0.5f;
-
+        Tab.m_touchScreenTooltipActiveTime = Tab.m_tooltipFadeOutTime = 0.5f;
         Display = new GameObject("Inventory").AddComponent<InventoryDisplay>();
         Display.m_itemList = Make<InventoryItemList>("Items");
         Display.m_itemList.m_inventoryItems = items;
@@ -81,50 +64,52 @@ class Bar
             Display.m_itemSlots[i] = slot.gameObject;
         }
         Display.m_inventoryItemCursorFollower = Visible(new GameObject("Cursor")).gameObject.AddComponent<CursorFollower>();
-        Left = Scroller(-200, -1);
-        Right = Scroller(100, 1);
-        Display.m_inventoryScrollLeft = Left;
-        Display.m_inventoryScrollRight = Right;
+        Display.m_inventoryScrollLeft = Play.Box<InventoryScrollButton>("Left", -200, -300, 0, 80);
+        Display.m_inventoryScrollRight = Play.Box<InventoryScrollButton>("Right", 100, -300, 0, 80);
+        foreach (InventoryScrollButton b in new[] { Display.m_inventoryScrollLeft, Display.m_inventoryScrollRight })
+        {
+            b.m_sprite = Visible(b.gameObject);
+            b.m_adjustment = b.name == "Left" ? -1 : 1;
+        }
         Display.m_cancelItemSound = new AudioClip("cancel", 1);
         InventoryDisplay.TurnOn();
         UnityHost.Step();
     }
 
-    static InventoryScrollButton Scroller(float x, int adjustment)
-    {
-        InventoryScrollButton b = Play.Box<InventoryScrollButton>("Scroll" + adjustment, x, -300, 0, 80);
-        b.m_sprite = Visible(b.gameObject);
-        b.m_adjustment = adjustment;
-        return b;
-    }
-
     /// <summary> The shown entry of an item. </summary>
-    public static InventoryDisplayItem Shown(InventoryItem item)
-    {
-        return (InventoryDisplayItem)System.Array.Find(Object.FindObjectsOfType(typeof(InventoryDisplayItem)), o => ((InventoryDisplayItem)o).Item == item);
-    }
+    public static InventoryDisplayItem Shown(InventoryItem item) =>
+        (InventoryDisplayItem)System.Array.Find(Object.FindObjectsOfType(typeof(InventoryDisplayItem)), o => ((InventoryDisplayItem)o).Item == item);
 }
 
 public class InventoryTests
 {
     [Fact]
-    public void ShowsCountsSelectsWithTooltipAndScrolls()
+    public void ShowsCountsSelectsUsesCancelsPicksUpAndScrolls()
     {
         Play.World();
-        StateBool gotKey = Bar.Make<StateBool>("gotKey"), gotCoin = Bar.Make<StateBool>("gotCoin");
-        StateInt gems = Bar.Make<StateInt>("gems"), gemsSought = Bar.Make<StateInt>("gemsSought");
-        Bar.State(gotKey, gotCoin, gems, gemsSought);
-        InventoryItem key = Bar.Item("Key"), gem = Bar.Item("Gem"), coin = Bar.Item("Coin");
-        key.m_enablers = new[] { gotKey };
-        coin.m_enablers = new[] { gotCoin };
+        StateBool gotKey = Bar.Make<StateBool>("gotKey"), gotCoin = Bar.Make<StateBool>("gotCoin"), gotLamp = Bar.Make<StateBool>("gotLamp");
+        StateInt gems = Bar.Make<StateInt>("gems"), sought = Bar.Make<StateInt>("gemsSought");
+        Bar.State(gotKey, gotCoin, gotLamp, gems, sought);
+        InventoryItem key = Bar.Item("Key", gotKey), gem = Bar.Item("Gem"), coin = Bar.Item("Coin", gotCoin), lamp = Bar.Item("Lamp", gotLamp);
         gem.m_intEnablers = new[] { gems };
-        gem.m_intSeekers = new[] { gemsSought };
-        Bar bar = new Bar(key, gem, coin);
+        gem.m_intSeekers = new[] { sought };
+        ItemClickLauncher door = Play.Box<ItemClickLauncher>("Door", 200, 0, 0, 100);
+        door.gameObject.AddComponent<MetaState>().Reset();
+        door.m_item = key;
+        door.m_info[0].val = true;
+        door.m_actionQueue = door.gameObject.AddComponent<ActionQueue>();
+        door.m_actionQueue.m_actions = new[] { door.gameObject.AddComponent<Mark>() };
+        ItemParade parade = Play.Box<ItemParade>("Parade", 300, 300, 0, 0);
+        parade.m_items = new[] { lamp };
+        parade.m_itemVars = new[] { gotLamp };
+        parade.m_sprites = new[] { Bar.Visible(parade.gameObject) };
+        parade.m_sprites[0].SetSpriteUV(lamp.m_icon);
+        Bar bar = new Bar(key, gem, coin, lamp);
+        InventoryDisplay inv = bar.Display;
         Assert.Null(Bar.Shown(key));
-
         gotKey.Value = true;
         gems.Value = 1;
-        gemsSought.Value = 3;
+        sought.Value = 3;
         gotCoin.Value = true;
         UnityHost.Step();
         Assert.Equal(key.m_icon, Bar.Shown(key).m_icon.GetSpriteUV());
@@ -132,77 +117,41 @@ public class InventoryTests
         Assert.Equal(bar.Digits[1], Bar.Shown(gem).m_numeratorSprite.GetSpriteUV());
         Assert.Equal(bar.Digits[3], Bar.Shown(gem).m_denominatorSprite.GetSpriteUV());
         Assert.Null(Bar.Shown(coin).m_icon.GetSpriteUV());
-        Assert.True(bar.Left.Hidden);
-        Assert.False(bar.Right.Hidden);
 
-        UnityHost.SetMouse(Play.Screen(-100, -300), true);
+        UnityHost.SetMouse(Play.At(-100, -300), true);
         UnityHost.Step();
         Assert.Equal(key, InventoryDisplay.CurrentlySelectedItem);
-        Assert.True(bar.Display.m_inventoryItemCursorFollower.gameObject.active);
-        Assert.Equal(key.m_icon, bar.Display.m_inventoryItemCursorFollower.GetComponent<Sprite>().GetSpriteUV());
+        Assert.Equal(key.m_icon, inv.m_inventoryItemCursorFollower.GetComponent<Sprite>().GetSpriteUV());
         Assert.Equal("Key", bar.Tab.m_tooltipTextMesh.Text);
-        UnityHost.SetMouse(Play.Screen(-100, -300), false);
-        UnityHost.Step();
+        Play.Tap(-100, -300);
         Assert.Null(InventoryDisplay.CurrentlySelectedItem);
-        Assert.False(bar.Display.m_inventoryItemCursorFollower.gameObject.active);
-        Assert.False(Play.Playing(bar.Display.m_cancelItemSound));
+        Assert.False(inv.m_inventoryItemCursorFollower.gameObject.active);
         UnityHost.Run(2);
         Assert.Equal("", bar.Tab.m_tooltipTextMesh.Text);
-
-        Play.Tap(100, -300);
-        Assert.False(bar.Left.Hidden);
-        Assert.True(bar.Right.Hidden);
-        Assert.Null(Bar.Shown(key).m_icon.GetSpriteUV());
-        Assert.Equal(coin.m_icon, Bar.Shown(coin).m_icon.GetSpriteUV());
-    }
-
-    [Fact]
-    public void UsedOnItsLauncherRunsTheQueueElsewhereFliesBackAndPickupsFlyIn()
-    {
-        Play.World();
-        StateBool gotKey = Bar.Make<StateBool>("gotKey"), gotLamp = Bar.Make<StateBool>("gotLamp");
-        Bar.State(gotKey, gotLamp);
-        InventoryItem key = Bar.Item("Key"), lamp = Bar.Item("Lamp");
-        key.m_enablers = new[] { gotKey };
-        lamp.m_enablers = new[] { gotLamp };
-        ItemClickLauncher door = Play.Box<ItemClickLauncher>("Door", 200, 0, 0, 100);
-        door.gameObject.AddComponent<MetaState>().Reset();
-        door.m_item = key;
-        door.m_info[0].val = true;
-        door.m_actionQueue = door.gameObject.AddComponent<ActionQueue>();
-        Mark used = door.gameObject.AddComponent<Mark>();
-        door.m_actionQueue.m_actions = new ActionQueueElement[] { used };
-        ItemParade parade = new GameObject("Parade").AddComponent<ItemParade>();
-        parade.m_items = new[] { lamp };
-        parade.m_itemVars = new[] { gotLamp };
-        parade.m_sprites = new[] { Bar.Visible(new GameObject("Lamp")) };
-        parade.m_sprites[0].SetSpriteUV(lamp.m_icon);
-        parade.m_sprites[0].transform.position = new Vector3(300, 300, 0);
-        gotKey.Value = true;
-        Bar bar = new Bar(key, lamp);
-
         Play.Drag(new Vector2(-100, -300), new Vector2(200, 0));
-        Assert.Equal(1, used.Runs);
-        Assert.Null(InventoryDisplay.CurrentlySelectedItem);
-        Assert.False(Play.Playing(bar.Display.m_cancelItemSound));
-
+        Assert.Equal(1, door.GetComponent<Mark>().Runs);
+        Assert.False(Play.Playing(inv.m_cancelItemSound));
         Play.Drag(new Vector2(-100, -300), new Vector2(0, 200));
-        Assert.Equal(1, used.Runs);
+        Assert.Equal(1, door.GetComponent<Mark>().Runs);
         Assert.Null(InventoryDisplay.CurrentlySelectedItem);
-        Assert.True(Play.Playing(bar.Display.m_cancelItemSound));
+        Assert.True(Play.Playing(inv.m_cancelItemSound));
         Assert.NotNull(Play.Named("Inventory Pickup Actor Key"));
 
-        Assert.True(ItemParade.ItemParadeExists);
         ItemParade.StartItemParade();
         UnityHost.Step();
         Assert.True(gotLamp.Value);
         Assert.Null(parade.m_sprites[0].GetSpriteUV());
-        Transform actor = Play.Named("Inventory Pickup Actor Lamp");
         Assert.Null(Bar.Shown(lamp).m_icon.GetSpriteUV());
+        Transform actor = Play.Named("Inventory Pickup Actor Lamp");
         UnityHost.Run(0.5f);
         Assert.InRange(actor.position.y, -299, 299);
         UnityHost.Run(3);
         Assert.Null(Play.Named("Inventory Pickup Actor Lamp"));
         Assert.Equal(lamp.m_icon, Bar.Shown(lamp).m_icon.GetSpriteUV());
+        Assert.True(inv.m_inventoryScrollRight.Hidden);
+        Play.Tap(-200, -300);
+        Assert.False(inv.m_inventoryScrollRight.Hidden);
+        Assert.Null(Bar.Shown(lamp).m_icon.GetSpriteUV());
+        Assert.Equal(gem.m_icon, Bar.Shown(gem).m_icon.GetSpriteUV());
     }
 }

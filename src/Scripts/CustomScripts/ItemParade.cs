@@ -31,14 +31,6 @@ public class ItemParade : MonoBehaviour
         s_instance = this;
     }
 
-    protected void OnDestroy()
-    {
-        if (s_instance == this)
-        {
-            s_instance = null;
-        }
-    }
-
     protected IEnumerator Parade()
     {
         for (int i = 0; i < m_items.Length; i++)

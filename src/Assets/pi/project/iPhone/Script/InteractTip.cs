@@ -82,6 +82,10 @@ public class InteractTip : MonoBehaviour, IMetaStateControlled
         {
             m_touchTimer = 0;
         }
+        else
+        {
+            m_touchTimer += Time.deltaTime;
+        }
 
         // "Idle" timer. If there's  a long time since any sort of input, activate tip.
         if (Time.time - Mathf.Max(HybridInput.LastInputTime, SkippableLockout.LastLockoutEndTime)
