@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary> A quad showing one SpriteUV of its SpriteMaterial; a null SpriteUV hides it </summary>
+[RequireComponent(typeof(MeshRenderer))]
 public class Sprite : MonoBehaviour
 {
     public SpriteUV m_spriteUV;                     ///< The SpriteUV shown (null: hidden)
