@@ -70,7 +70,7 @@ static class Program
         UnityHost.SetMouse(p, false);
     }
 
-    static string FindStreamingAssets()
+    internal static string FindStreamingAssets()
     {
         for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
         {
@@ -81,7 +81,7 @@ static class Program
     }
 
     /// <summary> A prefab object (outside the scene until cloned), optionally a child of another. </summary>
-    static GameObject Make(string name, GameObject parent = null, float z = 0)
+    internal static GameObject Make(string name, GameObject parent = null, float z = 0)
     {
         GameObject g = UnityHost.Prefab(name);
         if (parent != null) g.transform.parent = parent.transform;
@@ -90,14 +90,14 @@ static class Program
     }
 
     /// <summary> Adds a component with its serialized fields, as a scene file holds them: name, value, name, value... </summary>
-    static T Add<T>(GameObject g, params object[] fields) where T : Component
+    internal static T Add<T>(GameObject g, params object[] fields) where T : Component
     {
         T c = g.AddComponent<T>();
         for (int i = 0; i < fields.Length; i += 2) UnityHost.SetField(c, (string)fields[i], fields[i + 1]);
         return c;
     }
 
-    static T Asset<T>(string name, params object[] fields) where T : ScriptableObject
+    internal static T Asset<T>(string name, params object[] fields) where T : ScriptableObject
     {
         T a = ScriptableObject.CreateInstance<T>();
         a.name = name;
@@ -106,7 +106,7 @@ static class Program
     }
 
     static ScriptableRect Area(float x, float y, float w, float h) { return Asset<ScriptableRect>("Area", "x", x, "y", y, "width", w, "height", h); }
-    static SystemGUIMenuSignup In(SystemGUIMenu menu, float order) { return new SystemGUIMenuSignup { menu = menu, drawOrder = order }; }
+    internal static SystemGUIMenuSignup In(SystemGUIMenu menu, float order) { return new SystemGUIMenuSignup { menu = menu, drawOrder = order }; }
     static BoxCollider Box(GameObject g, float w, float h) { return Add<BoxCollider>(g, "size", new Vector3(w, h, 1)); }
 
     static void Scene(string name, GameObject root) { UnityHost.RegisterScene(name, () => Object.Instantiate(root)); }
@@ -118,7 +118,7 @@ static class Program
     }
 
     /// <summary> The build settings, the scenes (boot, title, a start node, and the service scenes) and the title-init prefabs. </summary>
-    static void Build()
+    internal static void Build()
     {
         s_skin = Asset<GUISkin>("Skin");
         UnityHost.RegisterResource("Build Settings/LocalizationSettings", Asset<LocalizationSettings>("LocalizationSettings"));

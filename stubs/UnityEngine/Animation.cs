@@ -87,8 +87,7 @@ namespace UnityEngine
                 MethodInfo m = Method(mb.GetType(), e.functionName);
                 if (m == null) continue;
                 System.Type p = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType;
-                object result = mb.Call(e.functionName, p == typeof(AnimationEvent) ? e : p == typeof(string) ? e.stringParameter
-                    : p == typeof(float) ? e.floatParameter : p == typeof(int) ? (object)e.intParameter : e.objectReferenceParameter);
+                object result = mb.Call(e.functionName, p == typeof(AnimationEvent) ? e : p == typeof(string) ? e.stringParameter : e.objectReferenceParameter);
                 if (result is IEnumerator) mb.StartCoroutine((IEnumerator)result);
             }
         }
@@ -112,7 +111,7 @@ namespace UnityEngine
         public float time;
         public WrapMode wrapMode;
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return time / length; } set { time = value * length; } }
+        public float normalizedTime { set { time = value * length; } }
     }
 
     /// <summary>An animation clip: its length, wrap mode and events.</summary>
@@ -132,8 +131,7 @@ namespace UnityEngine
     /// <summary>A call to a function of the animated object's scripts at a time of the clip.</summary>
     public class AnimationEvent
     {
-        public float time, floatParameter;
-        public int intParameter;
+        public float time;
         public string functionName, stringParameter;
         public Object objectReferenceParameter;
     }

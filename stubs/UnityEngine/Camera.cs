@@ -49,7 +49,7 @@ namespace UnityEngine
         /// <summary>The ray from the near plane at that pixel along the view axis.</summary>
         public Ray ScreenPointToRay(Vector3 p)
         {
-            return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), Vector3.forward);
+            return new Ray { origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)) };
         }
     }
 

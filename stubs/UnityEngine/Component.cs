@@ -21,13 +21,14 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class { return m_gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() where T : class { return m_gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return m_gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return m_gameObject.GetComponentsInChildren<T>(); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             m_gameObject.SendMessage(methodName, value, options);
         }
+
+        public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, null, options); }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
@@ -61,7 +62,7 @@ namespace UnityEngine
         internal void Kill()
         {
             Refresh(true);
-            if (this is MonoBehaviour) ((MonoBehaviour)this).StopAllCoroutines();
+            Coroutine.StopAll(this);
             if (m_awake) Call("OnDestroy");
             m_destroyed = true;
             s_objects.Remove(this);
@@ -130,7 +131,5 @@ namespace UnityEngine
     {
         /// <summary>Runs the routine to its first yield now, then on by the frames.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine); }
-
-        public void StopAllCoroutines() { Coroutine.StopAll(this); }
     }
 }

@@ -1,15 +1,12 @@
-// Part of the stand-in for the Unity engine: coroutines (YieldInstruction, Coroutine, WaitForSeconds) and their scheduler.
+// Part of the stand-in for the Unity engine: coroutines (Coroutine, WaitForSeconds) and their scheduler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Base of what a coroutine yields to wait.</summary>
-    public class YieldInstruction { }
-
     /// <summary>Waits that much game time.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_seconds;
 
@@ -17,7 +14,7 @@ namespace UnityEngine
     }
 
     /// <summary>A running coroutine; yielding it waits until it has finished.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal static readonly List<Coroutine> s_running = new List<Coroutine>();
 
@@ -47,7 +44,7 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopAll(MonoBehaviour owner) { s_running.RemoveAll(c => ReferenceEquals(c.m_owner, owner)); }
+        internal static void StopAll(Component owner) { s_running.RemoveAll(c => ReferenceEquals(c.m_owner, owner)); }
 
         /// <summary>Runs to the next yield; when finished, resumes at once the coroutines that wait for it.</summary>
         void Step()
@@ -79,13 +76,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether the wait is over; null, a number or a WWW (a file read at once) waits for the next frame.</summary>
         bool Ready
         {
             get
             {
                 if (m_wait is WaitForSeconds) return Time.time + 1e-4f >= m_until;
                 if (m_wait is Coroutine) return ((Coroutine)m_wait).m_done && Time.frameCount > m_frame;
-                if (m_wait is WWW) return ((WWW)m_wait).isDone;
                 return Time.frameCount > m_frame;
             }
         }

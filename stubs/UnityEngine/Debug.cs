@@ -6,7 +6,7 @@ namespace UnityEngine
     /// <summary>Log lines: "message", "Warning: message", "Error: message".</summary>
     public static class Debug
     {
-        public static void Log(object message, Object context = null) { Write("", message); }
+        public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message, Object context = null) { Write("Warning: ", message); }
         public static void LogError(object message, Object context = null) { Write("Error: ", message); }
 

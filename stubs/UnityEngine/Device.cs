@@ -22,8 +22,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Files are read at once.</summary>
-        public bool isDone { get { return true; } }
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
         /// <summary>Null unless the load failed.</summary>
@@ -62,9 +60,9 @@ namespace UnityEngine
         }
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
-    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+    public enum FullScreenMovieScalingMode { AspectFill = 2 }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 }

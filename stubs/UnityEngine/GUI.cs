@@ -126,19 +126,17 @@ namespace UnityEngine
     [Serializable]
     public class GUIStyle
     {
-        public string name = "";
         public TextAnchor alignment;
         public GUIStyleState normal = new GUIStyleState();
 
         public GUIStyle() { }
         public GUIStyle(GUIStyle other)
         {
-            name = other.name;
             alignment = other.alignment;
             normal = new GUIStyleState { textColor = other.normal.textColor };
         }
 
-        public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
+        public static GUIStyle none { get { return new GUIStyle(); } }
         public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
     }
 
@@ -162,11 +160,11 @@ namespace UnityEngine
             GUIStyle s;
             if (!m_styles.TryGetValue(styleName ?? "", out s))
             {
-                m_styles[styleName ?? ""] = s = new GUIStyle { name = styleName ?? "" };
+                m_styles[styleName ?? ""] = s = new GUIStyle();
             }
             return s;
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperRight = 2 }
 }

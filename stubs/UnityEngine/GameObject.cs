@@ -34,13 +34,7 @@ namespace UnityEngine
             set
             {
                 m_active = value;
-                if (!value)
-                {
-                    foreach (Component c in m_components)
-                    {
-                        if (c is MonoBehaviour) ((MonoBehaviour)c).StopAllCoroutines();
-                    }
-                }
+                if (!value) m_components.ForEach(Coroutine.StopAll);
                 Refresh(false);
             }
         }
@@ -142,8 +136,6 @@ namespace UnityEngine
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
         /// <summary>Calls the named method (of any access, with the value if it takes one) on every component that has it.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

@@ -9,7 +9,6 @@ namespace UnityEngine
         static Vector3 s_mousePosition, s_nextMousePosition;
         static bool s_held, s_wasHeld, s_nextHeld;
         static Touch[] s_touches = new Touch[0], s_nextTouches = new Touch[0];
-        static readonly Dictionary<int, Vector2> s_lastTouchPositions = new Dictionary<int, Vector2>();
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_nextKeys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
@@ -38,19 +37,6 @@ namespace UnityEngine
             s_held = s_nextHeld;
             s_touches = s_nextTouches;
             s_nextTouches = new Touch[0];
-            for (int i = 0; i < s_touches.Length; i++)
-            {
-                Vector2 last;
-                if (s_touches[i].phase != TouchPhase.Began && s_lastTouchPositions.TryGetValue(s_touches[i].fingerId, out last))
-                {
-                    s_touches[i].deltaPosition = s_touches[i].position - last;
-                }
-            }
-            s_lastTouchPositions.Clear();
-            foreach (Touch t in s_touches)
-            {
-                s_lastTouchPositions[t.fingerId] = t.position;
-            }
             s_keys.Clear();
             s_keys.UnionWith(s_nextKeys);
             s_nextKeys.Clear();
@@ -62,7 +48,6 @@ namespace UnityEngine
             s_held = s_wasHeld = s_nextHeld = false;
             s_touches = new Touch[0];
             s_nextTouches = new Touch[0];
-            s_lastTouchPositions.Clear();
             s_keys.Clear();
             s_nextKeys.Clear();
             s_axes.Clear();
@@ -74,8 +59,6 @@ namespace UnityEngine
     {
         public int fingerId { get; private set; }
         public Vector2 position { get; private set; }
-        /// <summary>How far the finger moved since the last frame.</summary>
-        public Vector2 deltaPosition { get; internal set; }
         public TouchPhase phase { get; private set; }
 
         /// <summary>Stand-in only: a touch for UnityHost.SetTouches.</summary>
@@ -90,7 +73,7 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     /// <summary>Keys by Unity's codes (Escape is Android's back key).</summary>
-    public enum KeyCode { None = 0, Escape = 27, X = 120, Z = 122, Menu = 319 }
+    public enum KeyCode { Escape = 27, X = 120, Z = 122 }
 
     /// <summary>The on-screen keyboard's settings.</summary>
     public class TouchScreenKeyboard

@@ -33,13 +33,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Random numbers from one seedable generator.</summary>
+    /// <summary>Random numbers.</summary>
     public static class Random
     {
-        static int s_seed = Environment.TickCount;
-        static System.Random s_rng = new System.Random(s_seed);
+        static readonly System.Random s_rng = new System.Random();
 
-        public static int seed { get { return s_seed; } set { s_seed = value; s_rng = new System.Random(value); } }
         /// <summary>A float in [0, 1].</summary>
         public static float value { get { return (float)s_rng.NextDouble(); } }
         /// <summary>A float in [min, max].</summary>

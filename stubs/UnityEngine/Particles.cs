@@ -18,7 +18,7 @@ namespace UnityEngine
 
         /// <summary>Emits continuously while set.</summary>
         public bool emit = true;
-        public float minEmission = 50f, maxEmission = 50f, minEnergy = 3f, maxEnergy = 3f;
+        public float minEmission = 50f, maxEmission = 50f, maxEnergy = 3f;
 
         public Particle[] particles
         {
@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < count; i++)
             {
-                m_particles.Add(new Particle { position = transform.position, energy = Random.Range(minEnergy, maxEnergy) });
+                m_particles.Add(new Particle { position = transform.position, energy = maxEnergy });
             }
         }
 

@@ -11,7 +11,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            bool hit = false;
+            float best = distance;
             foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
             {
                 if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
@@ -22,29 +22,26 @@ namespace UnityEngine
                 Vector3 lo = b.min, hi = b.max;
                 float d = Mathf.Max(lo.z - ray.origin.z, 0);
                 if (ray.origin.x >= lo.x && ray.origin.x <= hi.x && ray.origin.y >= lo.y && ray.origin.y <= hi.y
-                    && hi.z >= ray.origin.z && d <= distance && (!hit || d < hitInfo.distance))
+                    && hi.z >= ray.origin.z && (d < best || hitInfo.collider == null && d <= best))
                 {
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) };
-                    hit = true;
+                    hitInfo.collider = c;
+                    best = d;
                 }
             }
-            return hit;
+            return hitInfo.collider != null;
         }
     }
 
-    /// <summary>A ray from origin along direction.</summary>
+    /// <summary>A ray from origin along the view axis (+z).</summary>
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 origin;
     }
 
     /// <summary>What a ray cast hit.</summary>
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
     }
 
     /// <summary>A shape the ray casts hit: its bounds in world space.</summary>
@@ -79,7 +76,7 @@ namespace UnityEngine
     /// <summary>A box collider.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center, size = Vector3.one;
-        protected override Bounds LocalBounds { get { return new Bounds(center, size); } }
+        public Vector3 size = Vector3.one;
+        protected override Bounds LocalBounds { get { return new Bounds(Vector3.zero, size); } }
     }
 }

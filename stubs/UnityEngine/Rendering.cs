@@ -8,14 +8,8 @@ namespace UnityEngine
     {
         [System.NonSerialized] Material m_material;
 
-        /// <summary>This renderer's own material (a copy of the shared one, made on first use).</summary>
-        public Material material
-        {
-            get { return m_material ?? (m_material = sharedMaterial != null ? new Material(sharedMaterial) : new Material(Shader.Find("Diffuse"))); }
-            set { m_material = value; }
-        }
-
-        public Material sharedMaterial;
+        /// <summary>This renderer's own material (made on first use).</summary>
+        public Material material { get { return m_material ?? (m_material = new Material(Shader.Find("Diffuse"))); } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -37,14 +31,6 @@ namespace UnityEngine
         public Color color = Color.white;
 
         public Material(Shader shader) { this.shader = shader; name = shader.name; }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-            name = source.name;
-            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
-        }
 
         public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { m_offsets[propertyName] = offset; }

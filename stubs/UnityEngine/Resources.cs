@@ -7,8 +7,6 @@ namespace UnityEngine
     /// <summary>Assets by path, as the host registered them (UnityHost.RegisterResource).</summary>
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         public static Object Load(string path, Type type)
         {
             Object o;

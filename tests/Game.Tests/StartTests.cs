@@ -9,7 +9,6 @@ using Object = UnityEngine.Object;
 /// <summary> Issue 8: the start from the boot scene, localization, options, the pause menu and the service buttons. </summary>
 public class StartTests
 {
-    static OptionBool s_fullVersion;
     static int s_cleanups;
 
     static void SetStatic(Type t, string field, object value)
@@ -27,110 +26,25 @@ public class StartTests
         SetStatic(typeof(Node), "s_gameInitDone", false);
         SetStatic(typeof(LocalText), "m_dictionary", null);
         ProfileManager.RefreshProfiles();
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(d.FullName, "src", "Assets"))) d = d.Parent;
-        UnityHost.StreamingAssetsPath = Path.Combine(d.FullName, "src", "Assets", "StreamingAssets");
+        UnityHost.StreamingAssetsPath = Program.FindStreamingAssets();
     }
 
-    static GameObject Make(string name, GameObject parent = null)
-    {
-        GameObject g = UnityHost.Prefab(name);
-        if (parent != null) g.transform.parent = parent.transform;
-        return g;
-    }
-
-    static T Add<T>(GameObject g, params object[] fields) where T : Component
-    {
-        T c = g.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) UnityHost.SetField(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
-    static T Asset<T>(string name, params object[] fields) where T : ScriptableObject
-    {
-        T a = ScriptableObject.CreateInstance<T>();
-        a.name = name;
-        for (int i = 0; i < fields.Length; i += 2) UnityHost.SetField(a, (string)fields[i], fields[i + 1]);
-        return a;
-    }
-
-    static SystemGUIMenuSignup In(SystemGUIMenu menu, float order) { return new SystemGUIMenuSignup { menu = menu, drawOrder = order }; }
-
-    static void TitleInit(GameObject g)
-    {
-        Add<DontDestroyOnLoad>(g);
-        UnityHost.RegisterResource("TitleInitPrefabs/" + g.name, g);
-    }
-
-    static GameObject Node(string name, bool title)
-    {
-        GameObject g = Make(name);
-        Add<Node>(g, "m_titleInitOnly", title, "m_sceneHasGUI", !title, "m_saveOnArrival", !title);
-        if (title) Add<TitleScreenLauncher>(g, "m_delayBeforeMenuAppears", 1f);
-        UnityHost.RegisterScene(name, () => Object.Instantiate(g));
-        return g;
-    }
-
-    /// <summary> The boot, title, start and service scenes and the title-init prefabs, as examples/Host builds them. </summary>
-    static void Game(bool bfg = true)
+    /// <summary> The host's scenes and title-init prefabs. </summary>
+    static void Game()
     {
         Fresh();
-        UnityHost.RegisterResource("Build Settings/BFGLibSettings", Asset<BFGLibSettings>("BFG", "m_enableBFGLib", bfg));
-        StateString location = Asset<StateString>("location");
-        s_fullVersion = Asset<OptionBool>("Full Version");
-        GameObject boot = Make("Boot");
-        Add<LocalText>(boot, "m_nextScene", "Title");
-        UnityHost.RegisterScene("Boot", () => Object.Instantiate(boot));
-        Node("Title", true);
-        Node("Credits", true);
-        Node(UpsellScreen.SceneName, true);
-        GameObject menuButton = Make("Menu Button", Node("Start", false));
-        Add<BoxCollider>(menuButton, "size", new Vector3(80, 80, 1));
-        Add<Button3D>(menuButton);
-        Add<MenuButton>(menuButton);
-        GameObject cam = Make("Camera");
-        cam.transform.position = new Vector3(0, 0, -10);
-        Add<Camera>(cam, "orthographicSize", 384f);
-        TitleInit(cam);
-        GameObject state = Make("State");
-        Add<StateManager>(state, "m_variables", new StateVariable[] { location }, "m_currentLocationVar", location);
-        TitleInit(state);
-        GameObject options = Make("Options");
-        Add<OptionManager>(options, "m_defaultBuildLayer", new OptionSet[0], "m_masterSetList", new OptionSet[0]);
-        TitleInit(options);
-        GameObject gui = Make("SystemGUI"), mainObj = Make("Main", gui), ingameObj = Make("Ingame", gui);
-        Add<SystemGUI>(gui, "m_guiSkin", Asset<GUISkin>("Skin"), "m_guiTransitionDuration", 0.2f, "m_titleSceneName", "Title",
-            "m_adModes", new[] { "main", "ingame" }, "m_inputBlocker", Add<BoxCollider>(Make("Blocker", gui)));
-        SystemGUIMenu main = Add<SystemGUIFlexBoxMenu>(mainObj, "m_menuName", "main", "m_area", Asset<ScriptableRect>("Area"));
-        SystemGUIMenu ingame = Add<SystemGUIFlexBoxMenu>(ingameObj, "m_menuName", "ingame", "m_area", Asset<ScriptableRect>("Area"));
-        Add<PlayButton>(mainObj, "m_menu", In(main, 0), "m_startScene", "Start", "m_profileLocationVar", location);
-        Add<MoreGamesButton>(mainObj, "m_menu", In(main, 1));
-        Add<SupportButton>(mainObj, "m_menu", In(main, 2));
-        Add<TellFriendXpromoButton>(mainObj, "m_menu", In(main, 3), "m_showOnAndroid", true);
-        Add<CreditsButton>(mainObj, "m_menu", In(main, 4), "m_creditsScene", "Credits", "m_showOnAndroid", true);
-        Add<QuitButton>(mainObj, "m_menu", In(main, 9));
-        Add<ResumeButton>(ingameObj, "m_menu", In(ingame, 0));
-        Add<ToTitleButton>(ingameObj, "m_menu", In(ingame, 1));
-        Add<PurchaseButton>(ingameObj, "m_menu", In(ingame, 2), "m_fullVersionOption", s_fullVersion);
-        Add<QuitButton>(ingameObj, "m_menu", In(ingame, 9));
-        Add<ProfileCreateWindow>(Make("New Profile", gui), "m_maxNameLength", 12);
-        TitleInit(gui);
-        GameObject teaser = Make("Teaser");
-        Add<RatingTeaser>(teaser, "m_teaserText", Asset<TaggedText>("Teaser", "text", "Rate"), "m_skin", Asset<GUISkin>("Skin"));
-        Add<MeshRenderer>(teaser);
-        TitleInit(teaser);
-        foreach (Type t in new[] { typeof(HybridInput), typeof(SkippableLockout), typeof(FullscreenFader), typeof(SceneLoader) })
-        {
-            GameObject g = Make(t.Name);
-            g.AddComponent(t);
-            TitleInit(g);
-        }
+        Program.Build();
+    }
+
+    /// <summary> The host's object of this type and name (a prefab, asset or scene object). </summary>
+    static T Find<T>(string name) where T : Object
+    {
+        return (T)Array.Find(Resources.FindObjectsOfTypeAll(typeof(T)), o => o.name == name);
     }
 
     /// <summary> From the boot scene (a profile made before) to the main menu. </summary>
-    static void ToMainMenu(bool bfg = true)
+    static void ToMainMenu()
     {
-        Game(bfg);
         ProfileManager.CurrentProfile = ProfileManager.CreateProfile("Anna");
         Application.LoadLevel("Boot");
         UnityHost.Run(2);
@@ -159,7 +73,7 @@ public class StartTests
         UnityHost.Run(1);
         Assert.Equal("main", SystemGUI.GetCurrentMode());
         Assert.Equal("Anna", ProfileManager.CurrentProfile.Name);
-        Assert.Equal(new[] { "Play", "More Games", "Support", "Tell a Friend", "Credits", "Exit" }, UnityHost.Buttons);
+        Assert.Equal(new[] { "Play", "Options", "More Games", "Support", "Tell a Friend", "Achievements", "Credits", "Story", "Exit", "Not you?" }, UnityHost.Buttons);
     }
 
     /// <summary> A French dictionary beside the English keys, chosen by the system's language. </summary>
@@ -171,7 +85,7 @@ public class StartTests
         Directory.CreateDirectory(dir);
         File.WriteAllLines(Path.Combine(dir, "English.txt"), new[] { "Exit", "Line\\none" });
         File.WriteAllLines(Path.Combine(dir, "French.txt"), new[] { "Quitter", "Ligne\\tun" });
-        LocalizationSettings s = Asset<LocalizationSettings>("L", "m_mode", mode, "m_detectLanguage", true,
+        LocalizationSettings s = Program.Asset<LocalizationSettings>("L", "m_mode", mode, "m_detectLanguage", true,
             "m_availableLanguages", new[] { "English", "French" });
         UnityHost.RegisterResource("Build Settings/LocalizationSettings", s);
         return s;
@@ -204,20 +118,20 @@ public class StartTests
     public void OptionsApplyByPriorityAndLayerAndAreSaved()
     {
         Fresh();
-        OptionBool flag = Asset<OptionBool>("Flag");
-        OptionSet off = Asset<OptionSet>("Off", "m_priority", 0f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = false } });
-        OptionSet on = Asset<OptionSet>("On", "m_priority", 1f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = true } });
-        OptionSet onOff = Asset<OptionSet>("OnOff", "m_priority", 1f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = false } });
+        OptionBool flag = Program.Asset<OptionBool>("Flag");
+        OptionSet off = Program.Asset<OptionSet>("Off", "m_priority", 0f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = false } });
+        OptionSet on = Program.Asset<OptionSet>("On", "m_priority", 1f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = true } });
+        OptionSet onOff = Program.Asset<OptionSet>("OnOff", "m_priority", 1f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = false } });
         File.WriteAllLines(OptionManager.GlobalFilePath, new[] { "On" });
-        GameObject manager = Make("Options");
-        Add<OptionManager>(manager, "m_defaultBuildLayer", new[] { off }, "m_masterSetList", new[] { off, on, onOff });
+        GameObject manager = Program.Make("Options");
+        Program.Add<OptionManager>(manager, "m_defaultBuildLayer", new[] { off }, "m_masterSetList", new[] { off, on, onOff });
         Object.Instantiate(manager);
         GameObject chest = new GameObject("Chest");
         chest.active = false;
-        Add<OptionControlled>(chest, "m_checkers", new[] { new OptionChecker(flag) });
-        MetaState state = Add<MetaState>(chest);
+        Program.Add<OptionControlled>(chest, "m_checkers", new[] { new OptionChecker(flag) });
+        MetaState state = Program.Add<MetaState>(chest);
         state.States = new[] { new MetaStateInfo(state) };
-        Add<ClickLauncher>(chest, "m_queues", new[] { new LaunchInfo { actionQueue = Add<ActionQueue>(chest) } });
+        Program.Add<ClickLauncher>(chest, "m_queues", new[] { new LaunchInfo { actionQueue = Program.Add<ActionQueue>(chest) } });
         chest.active = true;
         UnityHost.Step();
         Assert.True(flag.Value);                    // the global "On" read back beats the build layer's "Off"
@@ -234,6 +148,7 @@ public class StartTests
     [Fact]
     public void PauseMenuResumesAndExitsToTheTitle()
     {
+        Game();
         ToMainMenu();
         SystemGUI.OnExitToTitleCleanup += () => s_cleanups++;
         Press("Play");
@@ -241,12 +156,12 @@ public class StartTests
         UnityHost.PressKey(KeyCode.Escape);
         UnityHost.Run(1);
         Assert.Equal("ingame", SystemGUI.GetCurrentMode());
-        Assert.Equal(new[] { "Resume Game", "Main Menu", "Purchase", "Exit" }, UnityHost.Buttons);
+        Assert.Equal(new[] { "Resume Game", "Options", "Main Menu", "Purchase", "Exit" }, UnityHost.Buttons);
         Press("Resume Game");
         Assert.False(SystemGUI.IsOpen);
-        UnityHost.SetMouse(new Vector3(512, 384, 0), true);    // the menu button at the centre
+        UnityHost.SetMouse(new Vector3(982, 724, 0), true);    // the menu button, top right
         UnityHost.Step();
-        UnityHost.SetMouse(new Vector3(512, 384, 0), false);
+        UnityHost.SetMouse(new Vector3(982, 724, 0), false);
         UnityHost.Run(1);
         Assert.Equal("ingame", SystemGUI.GetCurrentMode());
         int cleanups = s_cleanups;
@@ -259,14 +174,15 @@ public class StartTests
     [Fact]
     public void PurchaseGoesToTheUpsellUnpaidAndExitQuits()
     {
+        Game();
         ToMainMenu();
         Press("Play");
         UnityHost.PressKey(KeyCode.Escape);
         UnityHost.Run(1);
         Press("Purchase");
         Assert.Equal(UpsellScreen.SceneName, Application.loadedLevelName);
-        Assert.False(s_fullVersion.Value);
-        UnityHost.Run(1);
+        Assert.False(Find<OptionBool>("Full Version").Value);
+        UnityHost.Run(3);
         Press("Exit");
         Assert.True(UnityHost.QuitRequested);
     }
@@ -274,6 +190,9 @@ public class StartTests
     [Fact]
     public void ServiceButtonsCallTheSDKsOnlyWhenOnline()
     {
+        Game();
+        SystemGUIMenu main = Find<SystemGUIMenu>("Main Menu");      // the xpromo Tell a Friend, drawn before BFG's
+        Program.Add<TellFriendXpromoButton>(main.gameObject, "m_menu", Program.In(main, 3.5f), "m_showOnAndroid", true);
         ToMainMenu();
         Assert.True(BFGLib.AdsShown);
         Press("More Games");
@@ -297,7 +216,9 @@ public class StartTests
     [Fact]
     public void AdsShowOnlyWhenBFGIsEnabled()
     {
-        ToMainMenu(bfg: false);
+        Game();
+        UnityHost.RegisterResource("Build Settings/BFGLibSettings", Program.Asset<BFGLibSettings>("BFGLibSettings"));
+        ToMainMenu();
         Assert.Equal("main", SystemGUI.GetCurrentMode());
         Assert.DoesNotContain("BFGLib: ShowAds", UnityHost.Log);
     }
@@ -309,7 +230,7 @@ public class StartTests
         string root = Path.Combine(Application.persistentDataPath, "server");
         Directory.CreateDirectory(root);
         File.WriteAllText(Path.Combine(root, "init.bundle"), "data");
-        SideloadSettings s = Asset<SideloadSettings>("S", "m_rootURL", "file://" + root, "m_gameInitBundleName", "init.bundle",
+        SideloadSettings s = Program.Asset<SideloadSettings>("S", "m_rootURL", "file://" + root, "m_gameInitBundleName", "init.bundle",
             "m_sceneBundleNames", new string[0]);
         UnityHost.RegisterResource("Build Settings/SideloadSettings", s);
         Assert.Null(Sideloader.SideloadIfNecessary());

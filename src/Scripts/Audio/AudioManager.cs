@@ -15,10 +15,10 @@ public class AudioManager : MonoBehaviour
 	protected AudioSource m_bgmSource;
 	protected AudioSource m_ambSource;
 
-	public static float BGMVolume { get { return s_bgmVolume; } set { s_bgmVolume = Mathf.Clamp01(value); } }
-	public static float SFXVolume { get { return s_sfxVolume; } set { s_sfxVolume = Mathf.Clamp01(value); } }
-	public static float AmbVolume { get { return s_ambVolume; } set { s_ambVolume = Mathf.Clamp01(value); } }
-	public static float VoiceVolume { get { return s_voiceVolume; } set { s_voiceVolume = Mathf.Clamp01(value); } }
+	public static float BGMVolume { get { return s_bgmVolume; } set { s_bgmVolume = value; } }
+	public static float SFXVolume { get { return s_sfxVolume; } set { s_sfxVolume = value; } }
+	public static float AmbVolume { get { return s_ambVolume; } set { s_ambVolume = value; } }
+	public static float VoiceVolume { get { return s_voiceVolume; } set { s_voiceVolume = value; } }
 
 	/// <summary> The manager, made (and kept across loads) the first time it is needed </summary>
 	protected static AudioManager Instance

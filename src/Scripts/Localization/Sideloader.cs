@@ -21,7 +21,7 @@ public class Sideloader : MonoBehaviour
 
     protected IEnumerator Fetch()
     {
-        List<string> bundles = new List<string>(SideloadSettings.SceneBundleNames ?? new string[0]);
+        List<string> bundles = new List<string>(SideloadSettings.SceneBundleNames);
         bundles.Insert(0, SideloadSettings.GameInitBundleName);
         foreach (string bundle in bundles)
         {

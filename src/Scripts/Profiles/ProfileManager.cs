@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class ProfileManager
 {
-    public const string kTestProfileName = "Test";
+    private const string kTestProfileName = "Test";
     private static List<UserProfile> s_profiles = new List<UserProfile>();
     private static List<IProfileDependent> s_dependents = new List<IProfileDependent>();
     private static UserProfile s_current;

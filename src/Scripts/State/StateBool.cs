@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary> A true/false state variable. </summary>
 public class StateBool : StateVariable
 {

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary> A whole-number state variable (counters). </summary>
 public class StateInt : StateVariable
 {

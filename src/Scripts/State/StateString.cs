@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary> A text state variable (e.g. the profile's location). </summary>
 public class StateString : StateVariable
 {

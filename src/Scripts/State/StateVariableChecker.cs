@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A condition on one state variable: a StateBool equal to m_boolValue,
 /// or a StateInt that has reached at least m_intValue.

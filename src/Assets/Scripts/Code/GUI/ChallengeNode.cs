@@ -9,8 +9,8 @@ public class ChallengeNode
     public string Hint;
     /// <summary> The text TaskDisplay shows while it is the current challenge </summary>
     public string Task;
-    public string m_doneVariable;
     public string[] m_needs;
+    protected string m_doneVariable;
 
     public ChallengeNode(string[] fields)
     {

@@ -1,7 +1,7 @@
 /// <summary> A component that follows the state of the MetaState above it </summary>
 public interface IMetaStateControlled
 {
-    MetaState Controller { get; set; }
+    MetaState Controller { set; }
 
     /// <summary> Called when the controller's state changes </summary>
     void OnMetaStateChange();

@@ -61,9 +61,8 @@ public class PromptableLauncher : MonoBehaviour, IMetaStateControlled
         return queues;
     }
 
-    public void OnMetaStateChange()
-    {
-    }
+    /// <summary> Nothing to follow: ReadyActionQueue reads the state when prompted </summary>
+    public void OnMetaStateChange() { }
 
     public void SyncToMetaState()
     {
