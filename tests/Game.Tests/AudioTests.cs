@@ -144,7 +144,7 @@ public class AudioTests
     }
 
     /// <summary> Localization in development mode: a key without text shows as itself </summary>
-    public static void DevelopmentTexts()
+    internal static void DevelopmentTexts()
     {
         LocalizationSettings settings = ScriptableObject.CreateInstance<LocalizationSettings>();
         UnityHost.SetField(settings, "m_mode", LocalizationMode.Development);

@@ -203,7 +203,7 @@ public class StartTests
         Press("Support");
         Assert.DoesNotContain("BFGLib: ShowSupport", UnityHost.Log);
         Assert.Contains("No internet connection found, did not open webpage", UnityHost.Log);
-        BFGLib.RatingOpportunity();
+        new GameObject("Rate").AddComponent<RatingPromptAction>().StartAction();   // BFG is enabled: its teaser
         UnityHost.Run(1);
         Assert.Equal(new[] { "Not Now", "Rate" }, UnityHost.Buttons);
         Press("Rate");
