@@ -89,4 +89,21 @@ public class DetailPlacementTests
         Assert.Equal(1, m_completion.Runs);
         Assert.Null(m_scene.m_largeScreenTray.GetComponent<Sprite>().GetSpriteUV());
     }
+
+    [Fact]
+    public void WithoutACompletionQueueTheLastPlacementReturnsToTheEjectionNode()
+    {
+        Play.World();
+        Bar.State(m_done = Bar.Make<StateBool>("dpsDone"), m_placed = Bar.Make<StateBoolArray>("dpsPlaced"));
+        new GameObject("Fader", typeof(MeshRenderer), typeof(FullscreenFader), typeof(SceneLoader));
+        UnityHost.RegisterScene("Hall", () => new GameObject("Hall"));
+        Build();
+        m_scene.m_completionActionQueue = null;
+        m_scene.m_ejectionNode = "Hall";
+        foreach (float x in new float[] { -200, 0, 200 })
+            Play.Tap(x, 100);
+        UnityHost.Run(2);
+        Assert.True(m_done.Value);
+        Assert.Equal("Hall", Application.loadedLevelName);
+    }
 }
