@@ -34,7 +34,7 @@ public class Zoomup : MonoBehaviour
 
     protected IEnumerator _Open(int zoom)
     {
-        Layer.SetLayerRecursive(gameObject, 8);
+        Layer.SetLayerRecursive(gameObject, Layer.GetDefault(gameObject));
         Send("OnZoomupBeganOpening");
         if (m_zoomTime > 0)
             yield return new WaitForSeconds(m_zoomTime);
@@ -44,7 +44,7 @@ public class Zoomup : MonoBehaviour
 
     protected IEnumerator _Close(int zoom)
     {
-        Layer.SetLayerRecursive(gameObject, 2);
+        Layer.SetLayerRecursive(gameObject, Layer.GetIgnore(gameObject));
         if (m_zoomTime > 0)
             yield return new WaitForSeconds(m_zoomTime);
         if (zoom == m_zoom)
