@@ -33,7 +33,7 @@ public class GameSettings
 		if (!File.Exists(SettingsFilePath))
 		{
 			Debug.LogWarning("Could not find prefs.ini, using default settings");
-			AudioManager.SFXVolume = 0.7f;
+			AudioManager.SFXVolume = AudioManager.AmbVolume = 0.7f;
 			AudioManager.BGMVolume = 0.7f;
 			AudioManager.VoiceVolume = 0.7f;
 		}
@@ -54,7 +54,7 @@ public class GameSettings
 						case sfxVolumeKey:
 							float sfx;
 							if (float.TryParse(pair[1], NumberStyles.Any, CultureInfo.InvariantCulture, out sfx)) {
-								AudioManager.SFXVolume = sfx;
+								AudioManager.SFXVolume = AudioManager.AmbVolume = sfx;
 							}
 						break;
 						case bgmVolumeKey:

@@ -1,13 +1,16 @@
 // The one short program that does Unity's part: builds the game's scenes and title-init prefabs in code, steps frames,
 // reads typed commands from standard input and prints what the GUI drew and what the game logged.
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 static class Program
 {
-    const string kHelp = "Commands: press <button text> | name <profile name> | escape | tap <x> <y> | wait <seconds> | quit";
+    const string kHelp = "Commands: press <button text>[ #n] | slider <index> <value> | name <profile name> | escape | tap <x> <y> | wait <seconds> | quit";
 
     static GUISkin s_skin;
     static TextWriter s_out;
@@ -18,6 +21,7 @@ static class Program
         s_out = Console.Out;
         Console.SetOut(TextWriter.Null);    // the game's log is printed after each command, repeats folded
         UnityHost.Reset();
+        UnityHost.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), VersionInfo.ProductName);
         UnityHost.StreamingAssetsPath = FindStreamingAssets();
         Build();
         Application.LoadLevel("Boot");
@@ -31,7 +35,8 @@ static class Program
             float seconds = 2;
             switch (words[0])
             {
-                case "press": UnityHost.ClickButton(arg); break;
+                case "press": if (!Press(arg)) continue; break;
+                case "slider": UnityHost.SetSlider(int.Parse(arg.Split(' ')[0]), float.Parse(arg.Split(' ')[1], CultureInfo.InvariantCulture)); break;
                 case "name": Array.ForEach(Object.FindObjectsOfType(typeof(ProfileCreateWindow)), w => ((Component)w).gameObject.SendMessage("CommitName", arg)); break;
                 case "escape": UnityHost.PressKey(KeyCode.Escape); break;
                 case "tap": Tap(arg); break;
@@ -58,6 +63,21 @@ static class Program
             }
         }
         s_out.WriteLine("--- scene " + Application.loadedLevelName + " ---\n" + UnityHost.Screen() + "\n---");
+    }
+
+    /// <summary> Queues a click on the n-th button of the text ("text #n", else the first) drawn now; false, said, if there is none. </summary>
+    static bool Press(string arg)
+    {
+        Match m = Regex.Match(arg, @"^(.*?) ?#(\d+)$");
+        string text = m.Success ? m.Groups[1].Value : arg;
+        int nth = m.Success ? int.Parse(m.Groups[2].Value) : 1;
+        if (UnityHost.Buttons.Count(b => b == text) < nth)
+        {
+            s_out.WriteLine("No button \"" + arg + "\" on screen.");
+            return false;
+        }
+        UnityHost.ClickButton(text, nth);
+        return true;
     }
 
     /// <summary> A finger down and up at a screen pixel (origin bottom left, 1024x768). </summary>

@@ -31,9 +31,13 @@ public class Sprite : MonoBehaviour
 
     protected IEnumerator Fade(SpriteUV uv, float time, int fade)
     {
-        yield return new WaitForSeconds(time);
-        if (fade == m_fade)
-            m_spriteUV = uv;
+        for (float elapsed = 0; elapsed < time; elapsed += Time.deltaTime)
+        {
+            yield return null;
+            if (fade != m_fade)
+                yield break;
+        }
+        m_spriteUV = uv;
     }
 
     /// <summary> Rebuilds the quad from the SpriteUV and borders: nothing is drawn in the stand-in </summary>

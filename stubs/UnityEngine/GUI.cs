@@ -1,7 +1,9 @@
 // Part of the stand-in for the Unity engine: the immediate-mode GUI. It draws and lays out nothing; it records the texts of
-// labels and buttons for the host, and answers the clicks and slider values the host queued.
+// labels, buttons and sliders for the host, and answers the clicks and slider values the host queued.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,7 +11,7 @@ namespace UnityEngine
     public static class GUI
     {
         static GUISkin s_skin, s_defaultSkin;
-        static readonly List<string> s_clicks = new List<string>();
+        static readonly List<(string, int)> s_clicks = new List<(string, int)>();
         static readonly Dictionary<int, float> s_nextSliders = new Dictionary<int, float>();
         static Dictionary<int, float> s_sliders = new Dictionary<int, float>();
         static int s_sliderCount;
@@ -38,23 +40,29 @@ namespace UnityEngine
             s_drawn.Add(text ?? "");
         }
 
-        /// <summary>Records a button; true if the host queued a click on its text and the GUI is enabled.</summary>
+        /// <summary>
+        /// Records a button; true if the host queued a click on the n-th button of its text in this frame (this one being
+        /// the n-th) and the GUI is enabled.
+        /// </summary>
         internal static bool RecordButton(string text)
         {
             text = text ?? "";
             s_buttons.Add(text);
             s_drawn.Add("[" + text + "]");
-            return enabled && s_clicks.Remove(text);
+            return enabled && s_clicks.Remove((text, s_buttons.Count(b => b == text)));
         }
 
-        /// <summary>The value the host queued for this slider of the frame, else the value given.</summary>
+        /// <summary>Records a slider as "<slider index: value>"; the value the host queued for it, else the value given.</summary>
         internal static float Slider(float value, float left, float right)
         {
             float v;
-            return s_sliders.TryGetValue(s_sliderCount++, out v) ? Mathf.Clamp(v, Mathf.Min(left, right), Mathf.Max(left, right)) : value;
+            int index = s_sliderCount++;
+            if (s_sliders.TryGetValue(index, out v)) value = Mathf.Clamp(v, Mathf.Min(left, right), Mathf.Max(left, right));
+            s_drawn.Add("<slider " + index + ": " + value.ToString("0.00", CultureInfo.InvariantCulture) + ">");
+            return value;
         }
 
-        internal static void HostClick(string text) { s_clicks.Add(text); }
+        internal static void HostClick(string text, int nth) { s_clicks.Add((text, nth)); }
         internal static void HostSetSlider(int index, float value) { s_nextSliders[index] = value; }
 
         /// <summary>Resets the GUI state and the records before the frame's OnGUI calls.</summary>
@@ -73,8 +81,12 @@ namespace UnityEngine
             s_sliderCount = 0;
         }
 
-        /// <summary>Drops the slider values queued for the frame that ended.</summary>
-        internal static void HostEndFrame() { s_sliders.Clear(); }
+        /// <summary>Drops the slider values and the clicks queued for the frame that ended.</summary>
+        internal static void HostEndFrame()
+        {
+            s_sliders.Clear();
+            s_clicks.Clear();
+        }
 
         internal static void HostReset()
         {

@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public static partial class UnityHost
     {
-        /// <summary>The next button drawn with this text (while GUI.enabled) returns true, once.</summary>
-        public static void ClickButton(string text) { GUI.HostClick(text); }
+        /// <summary>The nth button drawn with this text in the next frame returns true (not while GUI.enabled is false).</summary>
+        public static void ClickButton(string text, int nth = 1) { GUI.HostClick(text, nth); }
 
         /// <summary>The index-th HorizontalSlider drawn in the next frame returns this value.</summary>
         public static void SetSlider(int index, float value) { GUI.HostSetSlider(index, value); }
@@ -17,7 +17,7 @@ namespace UnityEngine
         /// <summary>Texts of the buttons drawn in the last OnGUI pass.</summary>
         public static List<string> Buttons { get { return GUI.s_buttons; } }
 
-        /// <summary>The labels and [buttons] of the last frame, one a line, in drawing order.</summary>
+        /// <summary>The labels, [buttons] and <slider index: value> of the last frame, one a line, in drawing order.</summary>
         public static string Screen() { return string.Join("\n", GUI.s_drawn); }
     }
 }

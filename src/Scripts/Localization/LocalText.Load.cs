@@ -9,8 +9,9 @@ public partial class LocalText
     /// <summary> Reads the current language's dictionary: line i of English.txt is the key of line i of the language's file. </summary>
     protected static void LoadText()
     {
+        CultureInfo culture = CultureInfo.CurrentUICulture;
         CurrentLanguage = LocalizationSettings.DetectLanguage
-            ? FullSystemLanguageFromISO639(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
+            ? FullSystemLanguageFromISO639(culture.Name == "pt-PT" ? culture.Name : culture.TwoLetterISOLanguageName)
             : FullSystemLanguage.Unknown;
         if (Array.IndexOf(LocalizationSettings.AvailableLanguages, CurrentLanguage.ToString()) < 0)
         {

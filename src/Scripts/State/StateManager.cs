@@ -23,8 +23,13 @@ public class StateManager : MonoBehaviour, IProfileData
         get { return "state"; }
     }
 
+    /// <summary> The listener hears of the variable's changes; nothing for a blank (null) variable. </summary>
     public static void Subscribe(StateVariable stateVar, IStateListener listener)
     {
+        if (stateVar == null)
+        {
+            return;
+        }
         if (!s_listeners.ContainsKey(stateVar))
         {
             s_listeners[stateVar] = new List<IStateListener>();
@@ -37,7 +42,7 @@ public class StateManager : MonoBehaviour, IProfileData
 
     public static void Unsubscribe(StateVariable stateVar, IStateListener listener)
     {
-        if (s_listeners.ContainsKey(stateVar))
+        if (stateVar != null && s_listeners.ContainsKey(stateVar))
         {
             s_listeners[stateVar].Remove(listener);
         }

@@ -59,4 +59,16 @@ public class DetailTray : MonoBehaviour
             }
         }
     }
+
+    /// <summary>Keeps the unplaced details of the pool at their slots while the picture they belong to zooms.</summary>
+    protected void LateUpdate()
+    {
+        for (int i = 0; i < m_pool.Length; i++)
+        {
+            if (m_pool[i] != null && !m_pool[i].Locked)
+            {
+                m_pool[i].transform.position = m_slots[i].position;
+            }
+        }
+    }
 }
