@@ -1,13 +1,10 @@
-// Stand-in for the Big Fish Games SDK (BFGLib): logs each call and keeps what a caller could see. No ad service.
+// Stand-in for the Big Fish Games SDK (BFGLib): logs each call. No ad service.
 using UnityEngine;
 
 public static class BFGLib
 {
-	/// <summary> Whether the ad banner is shown. </summary>
-	public static bool AdsShown { get; private set; }
-
-	public static void ShowAds() { AdsShown = true; Debug.Log("BFGLib: ShowAds"); }
-	public static void HideAds() { AdsShown = false; Debug.Log("BFGLib: HideAds"); }
+	public static void ShowAds() { Debug.Log("BFGLib: ShowAds"); }
+	public static void HideAds() { Debug.Log("BFGLib: HideAds"); }
 	public static void ShowMoreGames() { Debug.Log("BFGLib: ShowMoreGames"); }
 	public static void ShowSupport() { Debug.Log("BFGLib: ShowSupport"); }
 	public static void SendFriendTell() { Debug.Log("BFGLib: SendFriendTell"); }

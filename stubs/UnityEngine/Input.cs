@@ -10,7 +10,6 @@ namespace UnityEngine
         static bool s_held, s_wasHeld, s_nextHeld;
         static Touch[] s_touches = new Touch[0], s_nextTouches = new Touch[0];
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_nextKeys = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get { return s_mousePosition; } }
         /// <summary>Only the left button (0) is fed by the host.</summary>
@@ -22,12 +21,12 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return s_touches[index]; }
         public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-        public static float GetAxis(string name) { float v; return s_axes.TryGetValue(name, out v) ? v : 0f; }
+        /// <summary>No axis is fed by the host: 0, as a device with no wheel answers.</summary>
+        public static float GetAxis(string name) { return 0f; }
 
         internal static void HostSetMouse(Vector3 position, bool held) { s_nextMousePosition = position; s_nextHeld = held; }
         internal static void HostSetTouches(Touch[] touches) { s_nextTouches = touches; }
         internal static void HostPressKey(KeyCode key) { s_nextKeys.Add(key); }
-        internal static void HostSetAxis(string name, float value) { s_axes[name] = value; }
 
         /// <summary>Makes what the host set the input of the frame that begins.</summary>
         internal static void HostNextFrame()
@@ -50,7 +49,6 @@ namespace UnityEngine
             s_nextTouches = new Touch[0];
             s_keys.Clear();
             s_nextKeys.Clear();
-            s_axes.Clear();
         }
     }
 

@@ -11,7 +11,5 @@ namespace UnityEngine
 
         /// <summary>GetKeyDown and GetKey answer true for the key in the next frame only.</summary>
         public static void PressKey(KeyCode key) { Input.HostPressKey(key); }
-
-        public static void SetAxis(string name, float value) { Input.HostSetAxis(name, value); }
     }
 }

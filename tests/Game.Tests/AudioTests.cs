@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary> Issue 4: the settings menu, music and ambience, sound effects and subtitles. </summary>
+/// <summary> The settings menu, music and ambience, sound effects and subtitles. </summary>
 public class AudioTests
 {
     /// <summary> Whether some source in the scene is playing the clip, and at what volume </summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary> Issue 4: the journal book, its entries' text and audio. </summary>
+/// <summary> The journal book, its entries' text and audio. </summary>
 public class BookTests
 {
     [Fact]

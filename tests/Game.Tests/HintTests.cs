@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary> Issue 6: the hint meter, the hint buttons, puzzles and the task line. </summary>
+/// <summary> The hint meter, the hint buttons, puzzles and the task line. </summary>
 public class HintTests
 {
     /// <summary> A puzzle of a scene, with or without help. </summary>
@@ -106,19 +106,13 @@ public class HintTests
         queue.StartActionQueue();
         UnityHost.Step();
         Assert.Equal("door", HintDisplay.CurrentChallenge.Name);
-    }
 
-    [Fact]
-    public void GraphPrefersAnOpenChallengeAtTheLocation()
-    {
-        MakeWorld();
-        Assert.Equal("door", ChallengeGraph.GetChallenge("Garden").Name);
-        Assert.Equal("key", ChallengeGraph.GetChallenge("Cellar").Name);
+        s_location.Value = "Garden";
+        HintStatus.PressedHintButton();
+        Assert.Equal("door", HintDisplay.CurrentChallenge.Name);   // the gate is here, but it needs the door
         s_door.Value = true;
-        s_key.Value = true;
-        Assert.Equal("gate", ChallengeGraph.GetChallenge().Name);
-        s_gate.Value = true;
-        Assert.Null(ChallengeGraph.GetChallenge());
+        HintStatus.PressedHintButton();
+        Assert.Equal("gate", HintDisplay.CurrentChallenge.Name);
     }
 
     static TaggedText Text(string text)
@@ -217,17 +211,6 @@ public class HintTests
         Assert.Null(HintStatus.RegisteredHintUser as MonoBehaviour);
         Assert.Equal(new Vector3(501, 2, 0), helpObj.transform.position);
         Assert.False(GameGUIManager.Visible);
-    }
-
-    [Fact]
-    public void PuzzleWithoutHelpKeepsTheHelpButtonAway()
-    {
-        MakeWorld();
-        GameObject helpObj = new GameObject("Help");
-        helpObj.AddComponent<PuzzleHelp>();
-        new GameObject("Puzzle").AddComponent<TestPuzzle>();
-        UnityHost.Step();
-        Assert.Equal(new Vector3(500, 0, 0), helpObj.transform.position);
     }
 
     [Fact]

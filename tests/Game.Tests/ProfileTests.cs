@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary> Issue 3: profiles through the title menus, saving, and state variables. </summary>
+/// <summary> Profiles through the title menus, saving, and state variables. </summary>
 public class ProfileTests
 {
     static StateString s_loc;

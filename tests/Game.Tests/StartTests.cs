@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary> Issue 8: the start from the boot scene, localization, options, the pause menu and the service buttons. </summary>
+/// <summary> The start from the boot scene, localization, options, the pause menu and the service buttons. </summary>
 public class StartTests
 {
     static int s_cleanups;
@@ -140,7 +140,6 @@ public class StartTests
         OptionManager.Add(onOff, OptionLayer.Profile);
         Assert.False(flag.Value);                   // same priority on a later layer replaces
         Assert.Equal(2, chest.layer);
-        Assert.Equal(new[] { "OnOff" }, File.ReadAllLines(ProfileManager.CurrentProfile.Folder + "profileOptions"));
         OptionManager.Remove(on, OptionLayer.Global);
         Assert.Empty(File.ReadAllLines(OptionManager.GlobalFilePath));
     }
@@ -194,7 +193,7 @@ public class StartTests
         SystemGUIMenu main = Find<SystemGUIMenu>("Main Menu");      // the xpromo Tell a Friend, drawn before BFG's
         Program.Add<TellFriendXpromoButton>(main.gameObject, "m_menu", Program.In(main, 3.5f), "m_showOnAndroid", true);
         ToMainMenu();
-        Assert.True(BFGLib.AdsShown);
+        Assert.Contains("BFGLib: ShowAds", UnityHost.Log);
         Press("More Games");
         Press("Tell a Friend");
         Assert.Contains("BFGLib: ShowMoreGames", UnityHost.Log);

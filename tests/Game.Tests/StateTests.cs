@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary> Issue 3, meta states: a MetaState follows its checks, and what it controls follows it. </summary>
+/// <summary> Meta states: a MetaState follows its checks, and what it controls follows it. </summary>
 public class StateTests
 {
     [Fact]

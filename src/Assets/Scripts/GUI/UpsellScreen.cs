@@ -3,8 +3,8 @@ public static class UpsellScreen
 {
 	public const string SceneName = "Upsell";
 
-	static string s_cancelNode, s_purchasedNode;
-	static OptionBool s_fullVersionOption;
+	private static string s_cancelNode, s_purchasedNode;
+	private static OptionBool s_fullVersionOption;
 
 	/// <summary> Sets the nodes to return to when the offer is declined or bought, and the option a purchase would unlock. </summary>
 	public static void Configure(string cancelNode, string purchasedNode, OptionBool fullVersionOption)

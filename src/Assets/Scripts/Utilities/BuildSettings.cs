@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary> A settings asset loaded from Resources "Build Settings/[type name]", else defaults. </summary>
 public class BuildSettings<T> : ScriptableObject where T : BuildSettings<T>
 {
-	static T s_instance;
+	private static T s_instance;
 	protected static T Instance
 	{
 		get

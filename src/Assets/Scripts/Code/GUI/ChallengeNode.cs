@@ -3,12 +3,12 @@
 /// </summary>
 public class ChallengeNode
 {
-    public string Name;
-    public string Location;
+    public string Name { get; protected set; }
+    public string Location { get; protected set; }
     /// <summary> Localization key of the hint shown for it </summary>
-    public string Hint;
+    public string Hint { get; protected set; }
     /// <summary> The text TaskDisplay shows while it is the current challenge </summary>
-    public string Task;
+    public string Task { get; protected set; }
     public string[] m_needs;
     protected string m_doneVariable;
 

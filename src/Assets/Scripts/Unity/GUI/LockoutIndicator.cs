@@ -8,10 +8,25 @@ public class LockoutIndicator : MonoBehaviour, ILockoutWatcher
 {
     protected bool m_showing = false;
 
-    public void OnLockoutEnable() { Show(); }
-    public void OnLockoutDisable() { Hide(); }
-    protected void Awake() { SkippableLockout.RegisterWatcher(this); }
-    protected void OnDestroy() { SkippableLockout.DeregisterWatcher(this); }
+    public void OnLockoutEnable()
+    {
+        Show();
+    }
+
+    public void OnLockoutDisable()
+    {
+        Hide();
+    }
+
+    protected void Awake()
+    {
+        SkippableLockout.RegisterWatcher(this);
+    }
+
+    protected void OnDestroy()
+    {
+        SkippableLockout.DeregisterWatcher(this);
+    }
 
     //
     // Private Methods
