@@ -103,6 +103,16 @@ public class ActionTests
         Assert.False(SkippableLockout.Active || indicator.enabled);
         Assert.Null(skip.GetSpriteUV());
 
+        GameObject fading = new GameObject("fading");
+        SetSpriteUVAction slow = SetUv(fading, s1, 3), next = SetUv(fading, s2, 0);
+        aq = Queue(fading, slow, next);
+        aq.m_skippable = true;
+        aq.StartActionQueue();
+        UnityHost.Step();
+        skip.SendMessage("OnInputUp", Vector2.zero);  // a skip during a waiting fade ends the fade at once
+        UnityHost.Run(0.2f);
+        Assert.Same(next.m_uv, s2.GetSpriteUV());
+
         aq = Queue(new GameObject("bad"), Act<SaveAction>(go), Act<SetStateVarsAction>(go));
         aq.CheckRequiresCritical();
         Assert.True(aq.RequiresCritical);

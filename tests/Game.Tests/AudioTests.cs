@@ -57,9 +57,9 @@ public class AudioTests
         UnityHost.ClickButton(LocalText.Get(SettingsMenu.kOkKey));
         UnityHost.Step();
         Assert.Equal("ingame", SystemGUI.GetCurrentMode());
-        AudioManager.BGMVolume = AudioManager.SFXVolume = 1;
+        AudioManager.BGMVolume = AudioManager.SFXVolume = AudioManager.AmbVolume = 1;
         Make<StaticInit>(null, "m_challengeGraph", new TextAsset(""));
-        Assert.Equal(new[] { 0.2f, 0.4f }, new[] { AudioManager.BGMVolume, AudioManager.SFXVolume });
+        Assert.Equal(new[] { 0.2f, 0.4f, 0.4f }, new[] { AudioManager.BGMVolume, AudioManager.SFXVolume, AudioManager.AmbVolume });
     }
 
     [Fact]

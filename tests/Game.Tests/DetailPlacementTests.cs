@@ -81,6 +81,7 @@ public class DetailPlacementTests
         picture.localScale = new Vector3(2, 2, 1);
         Play.Tap(-380, 200);
         Assert.True(m_details[0].Locked);
+        Assert.Equal(100f, m_details[2].transform.position.x);     // the pool stays at its slots under the zoom
         picture.localScale = new Vector3(1, 1, 1);
         Play.Tap(200, 100);
         UnityHost.Run(1);

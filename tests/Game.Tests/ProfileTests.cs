@@ -93,9 +93,9 @@ public class ProfileTests
         UnityHost.Run(0.5f);
     }
 
-    static void Click(string button)
+    static void Click(string button, int nth = 1)
     {
-        UnityHost.ClickButton(button);
+        UnityHost.ClickButton(button, nth);
         UnityHost.Run(0.5f);
     }
 
@@ -137,8 +137,9 @@ public class ProfileTests
         ProfileManager.CurrentProfile = ProfileManager.Profiles[0];
         Assert.Contains("Ann", UnityHost.Labels);
         Click("Not you?");
-        Click("");
+        Click("", 2);
         Assert.Contains("Are you sure you want to delete this profile?", UnityHost.Labels);
+        Assert.Contains("Bob", UnityHost.Labels);       // the second delete button is Bob's
         Click("No, don't delete");
         Assert.Equal(2, ProfileManager.Profiles.Length);
         Click("");

@@ -107,11 +107,15 @@ public class StartTests
     }
 
     [Fact]
-    public void AnUnavailableSystemLanguageFallsBackToTheDefault()
+    public void SystemLanguageFallsBackToTheDefaultAndTellsPortugalFromBrazil()
     {
         French(LocalizationMode.Enabled, "de-DE");
         Assert.Equal("Exit", LocalText.Get("Exit"));
         Assert.Equal(FullSystemLanguage.English, LocalText.CurrentLanguage);
+        LocalizationSettings s = French(LocalizationMode.Enabled, "pt-PT");
+        UnityHost.SetField(s, "m_availableLanguages", new[] { "English", "PortugueseBrazil", "PortuguesePortugal" });
+        LocalText.Get("Exit");
+        Assert.Equal(FullSystemLanguage.PortuguesePortugal, LocalText.CurrentLanguage);
     }
 
     [Fact]

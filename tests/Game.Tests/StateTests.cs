@@ -25,7 +25,8 @@ public class StateTests
         ProfileTests.Add<MetaState>(door, "m_states", new[]
         {
             new MetaStateInfo(null) { id = 0 },
-            new MetaStateInfo(null) { id = 1, checks = new[] { new StateVariableChecker { m_bool = open } } }
+            new MetaStateInfo(null) { id = 1, checks = new[] { new StateVariableChecker { m_bool = open } } },
+            new MetaStateInfo(null) { id = 2, checks = new[] { new StateVariableChecker() } }     // a blank check: never met
         });
         SetStateVarsAction add = door.AddComponent<SetStateVarsAction>();
         add.m_sets = new[] { new StateVariableSetter(count) };
