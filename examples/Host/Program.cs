@@ -36,7 +36,7 @@ static class Program
             switch (words[0])
             {
                 case "press": if (!Press(arg)) continue; break;
-                case "slider": UnityHost.SetSlider(int.Parse(arg.Split(' ')[0]), float.Parse(arg.Split(' ')[1], CultureInfo.InvariantCulture)); break;
+                case "slider": string[] iv = arg.Split(' '); UnityHost.SetSlider(int.Parse(iv[0]), float.Parse(iv[1], CultureInfo.InvariantCulture)); break;
                 case "name": Array.ForEach(Object.FindObjectsOfType(typeof(ProfileCreateWindow)), w => ((Component)w).gameObject.SendMessage("CommitName", arg)); break;
                 case "escape": UnityHost.PressKey(KeyCode.Escape); break;
                 case "tap": Tap(arg); break;
