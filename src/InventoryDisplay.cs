@@ -189,7 +189,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 
         // Find any new items and create display icons for them
         InventoryItem[] currentItems = Array.FindAll(AllItems, 
-                                                    item => ((item.Quantity > 0) || (item.Seeking > 0)));
+                                                    item => (item != null && ((item.Quantity > 0) || (item.Seeking > 0))));
         foreach (InventoryItem item in currentItems)
         {
             // Not yet displayed -- create
@@ -386,7 +386,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
             Debug.Log("The item you picked up has no icon.");
         }
 
-        float scale = Mathf.Min(item.m_icon.size.x / spriteUV.size.x,
+        float scale = item.m_icon == null ? 1f : Mathf.Min(item.m_icon.size.x / spriteUV.size.x,
                                 item.m_icon.size.y / spriteUV.size.y);
         
         Vector3 endScale = new Vector3(scale, scale, 1f);

@@ -33,16 +33,24 @@ static class Program
             string[] words = line.Trim().Split(new[] { ' ' }, 2);
             string arg = words.Length > 1 ? words[1] : "";
             float seconds = 2;
-            switch (words[0])
+            try
             {
-                case "press": if (!Press(arg)) continue; break;
-                case "slider": string[] iv = arg.Split(' '); UnityHost.SetSlider(int.Parse(iv[0]), float.Parse(iv[1], CultureInfo.InvariantCulture)); break;
-                case "name": Array.ForEach(Object.FindObjectsOfType(typeof(ProfileCreateWindow)), w => ((Component)w).gameObject.SendMessage("CommitName", arg)); break;
-                case "escape": UnityHost.PressKey(KeyCode.Escape); break;
-                case "tap": Tap(arg); break;
-                case "wait": seconds = float.Parse(arg); break;
-                case "quit": Application.Quit(); break;
-                default: s_out.WriteLine(kHelp); continue;
+                switch (words[0])
+                {
+                    case "press": if (!Press(arg)) continue; break;
+                    case "slider": string[] iv = arg.Split(' '); UnityHost.SetSlider(int.Parse(iv[0]), float.Parse(iv[1], CultureInfo.InvariantCulture)); break;
+                    case "name": Array.ForEach(Object.FindObjectsOfType(typeof(ProfileCreateWindow)), w => ((Component)w).gameObject.SendMessage("CommitName", arg)); break;
+                    case "escape": UnityHost.PressKey(KeyCode.Escape); break;
+                    case "tap": Tap(arg); break;
+                    case "wait": seconds = float.Parse(arg, CultureInfo.InvariantCulture); break;
+                    case "quit": Application.Quit(); break;
+                    default: s_out.WriteLine(kHelp); continue;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                s_out.WriteLine(kHelp);     // a number missing or unreadable
+                continue;
             }
             Show(seconds);
         }
@@ -84,7 +92,7 @@ static class Program
     static void Tap(string arg)
     {
         string[] xy = arg.Split(' ');
-        Vector3 p = new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0);
+        Vector3 p = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
         UnityHost.SetMouse(p, true);
         UnityHost.Step();
         UnityHost.SetMouse(p, false);

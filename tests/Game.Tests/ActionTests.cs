@@ -280,5 +280,11 @@ public class ActionTests
         Assert.Single(Object.FindObjectsOfType(typeof(Animation)));   // the fanfare's effect, for its clip
         UnityHost.Run(0.5f);
         Assert.Empty(Object.FindObjectsOfType(typeof(Animation)));
+
+        PopupMessageDisplay.ShowMessage(message, null);   // cleared before it could be tapped away
+        UnityHost.Step();
+        PopupMessageDisplay.Clear();
+        UnityHost.Run(0.5f);
+        Assert.DoesNotContain(LocalText.Get("Found it"), UnityHost.Labels);
     }
 }

@@ -153,5 +153,11 @@ public class InventoryTests
         Assert.False(inv.m_inventoryScrollRight.Hidden);
         Assert.Null(Bar.Shown(lamp).m_icon.GetSpriteUV());
         Assert.Equal(gem.m_icon, Bar.Shown(gem).m_icon.GetSpriteUV());
+        sought.Value = 0;
+        gems.Value = 0;
+        gems.Value = 2;     // back again, past the slots
+        UnityHost.Step();
+        Assert.Null(Bar.Shown(gem).m_icon.GetSpriteUV());
+        Assert.Null(Bar.Shown(gem).m_numeratorSprite.GetSpriteUV());
     }
 }

@@ -85,6 +85,7 @@ public class HOListTouchScroller : MonoBehaviour, IInputInterloper
 
             timestamp += Time.deltaTime;
         }
+        m_scrolled.localPosition = target;
 
         yield break;
     }

@@ -85,6 +85,7 @@ public class ScreenshotTouchScroller : MonoBehaviour, IInputInterloper
 
             timestamp += Time.deltaTime;
         }
+        m_scrolled.localPosition = target;
 
         yield break;
     }

@@ -22,6 +22,7 @@ public class WelcomeBox : SystemGUIModule {
 		
 		GUILayout.BeginArea(m_area, GUI.skin.GetStyle(m_welcomeWindowStyle));
 		
+		GUILayout.Label(LocalText.Get(kWelcomeKey));
 		if (ProfileManager.CurrentProfile != null) {
 			GUILayout.Label(ProfileManager.CurrentProfile.Name);
 		} else {

@@ -130,7 +130,7 @@ public class PopupMessageDisplay : MonoBehaviour
 		// Wait for dismissal
 		m_dismissable = true;
 		m_dismissed = false;
-		while( !m_dismissed ) {
+		while( !m_dismissed && m_showing && coroutineID == CurrentCoroutineID ) {
 			yield return 1;
 		}
 
@@ -159,6 +159,9 @@ public class PopupMessageDisplay : MonoBehaviour
 			if( callbackFunc != null )
 				callbackFunc();
 		}
+		// Cleared and replaced by a newer message: still tell our caller
+		else if( callbackFunc != null )
+			callbackFunc();
 	}
 	
 	protected void _Clear() {

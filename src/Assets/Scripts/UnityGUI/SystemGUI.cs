@@ -38,6 +38,7 @@ public class SystemGUI : MonoBehaviour
 
     protected string m_currentModeDisplayed;
     protected bool m_guiTransitioning;
+    protected int m_guiTransitionId;        // incremented on each transition; an older one then stops
     protected float m_guiFadeParam;
     protected SystemGUIModule[] m_guiModules;
     protected Stack<string> m_stateStack = new Stack<string>();
@@ -363,12 +364,14 @@ public class SystemGUI : MonoBehaviour
 
     protected virtual IEnumerator TransitionToCoroutine(string newMode)
     {
+        int transitionId = ++m_guiTransitionId;
         m_guiTransitioning = true;
 
         for (float i = 0.0f; i < m_guiTransitionDuration; i += Time.deltaTime)
         {
             m_guiFadeParam = Mathf.Lerp(1, 0, i / m_guiTransitionDuration);
             yield return 1;
+            if (transitionId != m_guiTransitionId) yield break;
         }
 
         m_currentModeDisplayed = newMode;
@@ -377,6 +380,7 @@ public class SystemGUI : MonoBehaviour
         {
             m_guiFadeParam = Mathf.Lerp(0, 1, i / m_guiTransitionDuration);
             yield return 1;
+            if (transitionId != m_guiTransitionId) yield break;
         }
 
         m_guiFadeParam = 1;

@@ -17,10 +17,9 @@ public class HintDisplay : MonoBehaviour
             return;
         }
 
-        Debug.LogWarning("This is leaking your memory");
         PopupMessage message = (PopupMessage)ScriptableObject.CreateInstance(typeof(PopupMessage));
         message.key = CurrentChallenge.Hint;
-        PopupMessageDisplay.ShowMessage(message, null);
+        PopupMessageDisplay.ShowMessage(message, null, () => Destroy(message));
     }
 
     public static ChallengeNode CurrentChallenge

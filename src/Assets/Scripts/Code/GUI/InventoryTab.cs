@@ -59,7 +59,7 @@ public class InventoryTab : MonoBehaviour
         else
         {
             if (m_tooltipFadeOutTime <= 0)
-                SetTooltip(null);
+                m_tooltipAlpha = 0;
             else
                 m_tooltipAlpha = Mathf.Clamp01(m_tooltipAlpha - Time.deltaTime / m_tooltipFadeOutTime);
 

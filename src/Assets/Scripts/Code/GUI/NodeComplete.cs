@@ -28,7 +28,7 @@ public class NodeComplete : MonoBehaviour, IStateListener
 		m_checks = new StateVariableChecker[] { };
 	}
 
-	protected void OnDisable()
+	protected void OnDestroy()
 	{
 		foreach (StateVariableChecker check in m_checks)
 			StateManager.Unsubscribe(check.Relevant(), this);
