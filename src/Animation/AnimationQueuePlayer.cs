@@ -20,6 +20,7 @@ public class AnimationQueuePlayer : MonoBehaviour {
 	 
 		public Coroutine PlayQueue()
 		{
+			m_done = false;
 			return StartCoroutine(_PlayQueue());
 		}
 		

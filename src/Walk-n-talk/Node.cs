@@ -61,8 +61,8 @@ public class Node : MonoBehaviour
                 ProfileManager.CurrentProfile.Save();
                 Debug.Log("Saved at location " + NodeName + ".");
             }
-            BackButton.BackHotspot = m_backHotspot;
         }
+        BackButton.BackHotspot = m_backHotspot;
 	}
 	private void InitializeSceneIfNecessary()
 	{

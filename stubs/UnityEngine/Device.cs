@@ -5,7 +5,7 @@ using System.IO;
 namespace UnityEngine
 {
     /// <summary>Loads a URL; only local files (a path or file://) can be read here, anything else gives an error.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -26,6 +26,9 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         /// <summary>Null unless the load failed.</summary>
         public string error { get; private set; }
+
+        /// <summary>Nothing native held here.</summary>
+        public void Dispose() { }
     }
 
     /// <summary>A Java class on the device: each call is logged and answers the default value.</summary>

@@ -183,6 +183,12 @@ public class AudioTests
         Assert.False(GameGUIManager.Visible);
         Assert.False(Subtitles.IsPlaying);
         Assert.Empty(UnityHost.Labels);
+        SubtitledAudio hum = ScriptableObject.CreateInstance<SubtitledAudio>();     // a voice without lines
+        hum.clip = new AudioClip("hum", 1);
+        Queue(Make<SubtitleAction>(null, "m_subtitle", hum), Make<ShowGUIAction>(null, "m_showGUI", true)).StartActionQueue();
+        UnityHost.Run(1.2f);
+        Assert.False(Subtitles.IsPlaying);
+        Assert.True(GameGUIManager.Visible);        // the queue went on after it
     }
 
     [Fact]

@@ -77,6 +77,10 @@ public class SceneActionTests
         UnityHost.Run(1.1f);
         Assert.False(queue.IsCritical);
         Assert.Contains("v\tTrue", System.IO.File.ReadAllText(profile.Folder + "state"));
+        GameObject idle = new GameObject("idle");
+        PromptableLauncher quiet = idle.AddComponent<PromptableLauncher>();
+        idle.AddComponent<MetaState>().Reset();
+        Assert.Null(quiet.Prompt(true));            // no queue in its state: nothing starts
     }
 
     [Fact]
@@ -94,7 +98,15 @@ public class SceneActionTests
             new Vector3(10, 0, 0), new Vector3(30, 0, 0), new Vector3(10, 20, 0) }, triangles = new[] { 0, 1, 2, 3, 4, 5 } };
         go.AddComponent<NonlockoutParticles>();
         go.active = true;
+        GameObject late = A.Inactive("late sparks");       // its mesh comes after Awake
+        ParticleEmitter latePe = late.AddComponent<ParticleEmitter>();
+        latePe.emit = false;
+        CustomMeshParticleEmitter lateCmpe = late.AddComponent<CustomMeshParticleEmitter>();
+        lateCmpe.m_meshLink = late.AddComponent<MeshFilter>();
+        late.active = true;
+        lateCmpe.m_meshLink.mesh = cmpe.m_meshLink.mesh;
         UnityHost.Run(1);
+        Assert.True(System.Array.FindAll(latePe.particles, p => p.position.x >= 10).Length > 40);
         Particle[] ps = pe.particles;
         Assert.All(ps, p => Assert.True(p.position.x + p.position.y <= 1.001f || p.position.x >= 10 && p.position.x + p.position.y <= 30.001f));
         Assert.True(System.Array.FindAll(ps, p => p.position.x >= 10).Length > ps.Length * 0.9f);   // by area
@@ -104,7 +116,7 @@ public class SceneActionTests
         Assert.True(pe.particles.Length <= ps.Length);
         SkippableLockout.Subtract();
         UnityHost.Run(0.5f);
-        Assert.True(pe.particles.Length > ps.Length + 40);
+        Assert.InRange(pe.particles.Length, ps.Length + 40, ps.Length + 60);   // the mesh emitter's alone
     }
 
     [Fact]

@@ -126,9 +126,10 @@ public class StartTests
         OptionSet off = Program.Asset<OptionSet>("Off", "m_priority", 0f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = false } });
         OptionSet on = Program.Asset<OptionSet>("On", "m_priority", 1f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = true } });
         OptionSet onOff = Program.Asset<OptionSet>("OnOff", "m_priority", 1f, "m_setters", new[] { new OptionSetter(flag) { m_boolValue = false } });
+        OptionSet blank = Program.Asset<OptionSet>("Blank", "m_priority", 2f, "m_setters", new[] { new OptionSetter(null) });   // no option chosen yet
         File.WriteAllLines(OptionManager.GlobalFilePath, new[] { "On" });
         GameObject manager = Program.Make("Options");
-        Program.Add<OptionManager>(manager, "m_defaultBuildLayer", new[] { off }, "m_masterSetList", new[] { off, on, onOff });
+        Program.Add<OptionManager>(manager, "m_defaultBuildLayer", new[] { off }, "m_masterSetList", new[] { blank, off, on, onOff });
         Object.Instantiate(manager);
         GameObject chest = new GameObject("Chest");
         chest.active = false;

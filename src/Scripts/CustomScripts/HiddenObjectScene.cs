@@ -433,7 +433,8 @@ public class HiddenObjectScene : MonoBehaviour, IHintUser
     {
         for (int i = 0; i < m_chosenObjects.Length; i++)
         {
-            if (m_chosenObjects[i].gameObject.active)
+            // An object on the ignore layer is already being found
+            if (m_chosenObjects[i].gameObject.active && m_chosenObjects[i].gameObject.layer != Layer.GetIgnore(m_chosenObjects[i].gameObject))
             {
                 StartCoroutine(_GetObject(m_chosenObjects[i]));
             }

@@ -154,7 +154,7 @@ public partial class LocalText : MonoBehaviour
             string originPath = Path.Combine(AndroidOriginPath, language + kValuesExtension);
             string destinationPath = Path.Combine(LocalizationPath, language + kValuesExtension);
             // Read dictionary from the APK
-            WWW www = new WWW(originPath);
+            using WWW www = new WWW(originPath);
             yield return www;
             if (www.error != null)
             {

@@ -329,7 +329,10 @@ public class OptionManager : MonoBehaviour, IProfileData
             m_allOptionSetsByName[os.name] = os;
             foreach (OptionSetter os2 in os.m_setters)
             {
-                m_allOptions.Add(os2.Relevant());
+                if (os2.Relevant() != null)
+                {
+                    m_allOptions.Add(os2.Relevant());
+                }
             }
         }
 

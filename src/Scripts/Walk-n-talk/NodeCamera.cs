@@ -18,9 +18,13 @@ public class NodeCamera : MonoBehaviour
 			Current.aspect = SystemGUI.NormalAspect;
 		}
     }
+    protected void OnEnable()
+    {
+        Current = camera;
+    }
     protected void OnDisable()
     {
         // Current camera is gone.
-        Current = null;
+        if (Current == camera) { Current = null; }
     }
 }

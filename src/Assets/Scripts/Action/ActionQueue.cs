@@ -234,7 +234,7 @@ public class ActionQueue : MonoBehaviour, ISkippable
         {
             ActionCriticality result = a.CheckCriticality(currentCriticality, visited);
             
-            if (currentCriticality > result)
+            if (currentCriticality < result)
                 currentCriticality = result;
 
             if (result > ActionCriticality.NONE)
@@ -353,7 +353,9 @@ public class ActionQueue : MonoBehaviour, ISkippable
 		{
 			Debug.LogWarning("Skippable ActionQueue " + name + "  did not get a chance to clean up after itself");
 			SkipManager.RemoveSkippable(this);
+			m_registeredSkippable = false;
 		}
+		m_isPlaying = false;
 	}
 
 	/// <summary> Starts the queue off with an empty action list </summary>

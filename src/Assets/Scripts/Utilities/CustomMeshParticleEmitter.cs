@@ -72,6 +72,7 @@ public class CustomMeshParticleEmitter : MonoBehaviour
 					Debug.LogWarning( "Mesh Unrecoverable! Particles will not be emitted", this );
 					return;
 				}
+				Awake();	// builds the area table for the mesh found late
 			}
 	
 			if (m_unitArea != 0)

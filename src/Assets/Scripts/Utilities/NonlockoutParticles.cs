@@ -33,7 +33,7 @@ public class NonlockoutParticles : MonoBehaviour, ILockoutWatcher
     		cmpe.m_emit = emit;
     	
     	ParticleEmitter pe = GetComponent<ParticleEmitter>();
-    	if ((bool)pe)
+    	if ((bool)pe && !cmpe)	// a mesh emitter drives its base emitter
     		pe.emit = emit;
     }
 

@@ -81,6 +81,10 @@ public class Appearance : MonoBehaviour, IMetaStateControlled, IOptionControlled
 
     public AppearanceInfo CurrentAppearance()
     {
+        if (Controller == null || Controller.State >= m_vis.Length)
+        {
+            return null;
+        }
         return m_vis[Controller.State];
     }
 

@@ -44,6 +44,8 @@ public class PromptableLauncher : MonoBehaviour, IMetaStateControlled
     public Coroutine Prompt(bool critical, ActionQueue parent)
     {
         ActionQueue aq = ReadyActionQueue;
+        if (aq == null)
+            return null;
         if (critical)
             aq.MakeCritical();
         return aq.StartActionQueue(parent);
