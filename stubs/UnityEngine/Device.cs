@@ -27,8 +27,8 @@ namespace UnityEngine
         /// <summary>Null unless the load failed.</summary>
         public string error { get; private set; }
 
-        /// <summary>Nothing native held here.</summary>
-        public void Dispose() { }
+        /// <summary>Lets go of what was loaded.</summary>
+        public void Dispose() { bytes = null; text = null; }
     }
 
     /// <summary>A Java class on the device: each call is logged and answers the default value.</summary>

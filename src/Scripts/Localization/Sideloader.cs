@@ -30,7 +30,7 @@ public class Sideloader : MonoBehaviour
             {
                 continue;
             }
-            WWW www = new WWW(SideloadSettings.RootURL.TrimEnd('/') + "/" + bundle);
+            using WWW www = new WWW(SideloadSettings.RootURL.TrimEnd('/') + "/" + bundle);
             yield return www;
             if (www.error != null)
             {
