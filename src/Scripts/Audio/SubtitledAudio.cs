@@ -13,4 +13,10 @@ public class SubtitledAudio : ScriptableObject
 
 	public AudioClip clip;
 	public Line[] lines = new Line[0];
+
+	/// <summary> Seconds until the last line ends, or the clip's length if there are no lines </summary>
+	public float Duration
+	{
+		get { return lines.Length > 0 ? lines[lines.Length - 1].endTime : clip.length; }
+	}
 }

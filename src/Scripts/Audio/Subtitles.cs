@@ -44,7 +44,7 @@ public class Subtitles : MonoBehaviour
 		m_voice = gameObject.AddComponent<AudioSource>();
 	}
 
-	/// <summary> Shows the line of the moment; ends after the last one, or with the voice if there are none </summary>
+	/// <summary> Shows the line of the moment; ends after the last one, or with the clip if there are none </summary>
 	protected void Update()
 	{
 		if (m_current == null)
@@ -58,7 +58,7 @@ public class Subtitles : MonoBehaviour
 		{
 			m_text.Text = LocalText.Get(line.text);
 		}
-		if (m_current.lines.Length == 0 ? !m_voice.isPlaying : t >= m_current.lines[m_current.lines.Length - 1].endTime)
+		if (t >= m_current.Duration)
 		{
 			HaltSubtitle();
 		}

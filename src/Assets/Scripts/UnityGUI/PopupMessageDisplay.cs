@@ -154,13 +154,10 @@ public class PopupMessageDisplay : MonoBehaviour
 			
 			// Bail out
 			m_showing = false;
-			
-			// Send a callback if we got one
-			if( callbackFunc != null )
-				callbackFunc();
 		}
-		// Cleared and replaced by a newer message: still tell our caller
-		else if( callbackFunc != null )
+		
+		// Send a callback if we got one (also when cleared and replaced by a newer message)
+		if( callbackFunc != null )
 			callbackFunc();
 	}
 	

@@ -28,7 +28,7 @@ public class SubtitleAction : Action
         Subtitles.PlaySubtitle(m_subtitle);
         m_lastPlayed = Time.realtimeSinceStartup;
 
-        float endTime = Time.time + (m_subtitle.lines.Length > 0 ? m_subtitle.lines[m_subtitle.lines.Length - 1].endTime : m_subtitle.clip.length);
+        float endTime = Time.time + m_subtitle.Duration;
         while (Time.time < endTime && !m_skipping)
         {
             yield return 1;
