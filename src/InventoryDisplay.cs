@@ -306,9 +306,9 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
     {
         if (slotNumber + m_scrollOffset >= m_displayList.Count) return;
 
-        InventoryTab.SetTooltip(m_displayList[slotNumber + Mathf.FloorToInt(m_scrollOffset)]);
+        InventoryTab.SetTooltip(m_displayList[slotNumber + m_scrollOffset]);
 
-        InventoryItem desiredItem = m_displayList[slotNumber + Mathf.FloorToInt(m_scrollOffset)].Item;
+        InventoryItem desiredItem = m_displayList[slotNumber + m_scrollOffset].Item;
         
         // Disregard the event if we're already using this item
         if (CurrentlySelectedItem == desiredItem)
@@ -329,7 +329,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
     {
         if (slotNumber + m_scrollOffset >= m_displayList.Count) return;
         
-        InventoryTab.SetTooltip(m_displayList[slotNumber + Mathf.FloorToInt(m_scrollOffset)]);        
+        InventoryTab.SetTooltip(m_displayList[slotNumber + m_scrollOffset]);        
     }
     
 
@@ -502,7 +502,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
                 InventoryButton clickedSlot = hitObject.GetComponent<InventoryButton>();
 
                 if (clickedSlot != null && clickedSlot.SlotNumber + m_scrollOffset < m_displayList.Count && 
-                    m_displayList[clickedSlot.SlotNumber + Mathf.FloorToInt(m_scrollOffset)].Item == m_currentlySelectedItem)
+                    m_displayList[clickedSlot.SlotNumber + m_scrollOffset].Item == m_currentlySelectedItem)
                 {
                     UsedSelectedItem = true;
                 }

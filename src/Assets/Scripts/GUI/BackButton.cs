@@ -46,7 +46,7 @@ public class BackButton : GameGUIItem
 			
 		m_startColor = renderer.material.color;
 		
-		if ((bool)m_label)
+		if (m_label)
 			m_labelStartColor = m_label.renderer.material.color;
 	}
 
@@ -66,7 +66,7 @@ public class BackButton : GameGUIItem
         
        	renderer.material.color = Color.Lerp(Color.clear, m_startColor, m_fadeParam);
        	
-       	if ((bool)m_label)
+       	if (m_label)
        	{
        		if (CloseZoomupAvailable)
        		{
@@ -77,7 +77,7 @@ public class BackButton : GameGUIItem
        			m_label.m_text = m_backText;
        	}
        	
-       	if ((bool)m_hoverGlow)
+       	if (m_hoverGlow)
 	        m_hoverGlow.CanGlow = BackAvailable;
 	}
 	

@@ -29,11 +29,11 @@ public class NonlockoutParticles : MonoBehaviour, ILockoutWatcher
     	bool emit = MetaEnabled && !SkippableLockout.Active;
     	
     	CustomMeshParticleEmitter cmpe = GetComponent<CustomMeshParticleEmitter>();
-    	if ((bool)cmpe)
+    	if (cmpe)
     		cmpe.m_emit = emit;
     	
     	ParticleEmitter pe = GetComponent<ParticleEmitter>();
-    	if ((bool)pe && !cmpe)	// a mesh emitter drives its base emitter
+    	if (pe && !cmpe)	// a mesh emitter drives its base emitter
     		pe.emit = emit;
     }
 

@@ -9,7 +9,7 @@ public class ParticlePrestarter : MonoBehaviour
 	void Start()
 	{
 		Appearance app = Appearance.FindController( transform );
-		if ((bool)app && app.CurrentAppearance() != null && !app.CurrentAppearance().Visible)
+		if (app && app.CurrentAppearance() != null && !app.CurrentAppearance().Visible)
 		    return;
 	
 		CustomMeshParticleEmitter cpe = GetComponent<CustomMeshParticleEmitter>();

@@ -35,17 +35,17 @@ public class DetailPlacementScene : MonoBehaviour, IHintUser
 
 	public static bool InDetailPlacementScene
 	{
-		get { return (bool)m_instance; }
+		get { return m_instance; }
 	}
 	
 	public static Vector3 ZoomScale
 	{
-		get { return (bool)m_instance ? m_instance.m_pinchZoom.m_target.localScale : Vector3.one; }
+		get { return m_instance ? m_instance.m_pinchZoom.m_target.localScale : Vector3.one; }
 	}
 	
 	public static void PlaceAllDetails()
 	{
-        if ((bool)m_instance)
+        if (m_instance)
         {
             m_instance._PlaceAllDetails();
             return;
@@ -54,15 +54,15 @@ public class DetailPlacementScene : MonoBehaviour, IHintUser
 	
 	public static void PlayPlacementSound()
 	{
-		if ((bool)m_instance)
+		if (m_instance)
 			AudioManager.PlaySFX( m_instance.m_placementSFX[ m_instance.m_currentSFX++ % m_instance.m_placementSFX.Length ] );
 	}
 
 	public static void CheckCompleted()
 	{
-        if ((bool)m_instance)
+        if (m_instance)
         {
-			if ((UnityEngine.Object)m_instance.m_detailsPlacedVar != (UnityEngine.Object)null)
+			if (m_instance.m_detailsPlacedVar != null)
 			{
 				for (int i = 0; i < m_instance.m_details.Length; i++)
 					m_instance.m_detailsPlacedVar.Value[i] = m_instance.m_details[i].Locked;
@@ -78,7 +78,7 @@ public class DetailPlacementScene : MonoBehaviour, IHintUser
 	
 	public static Vector2 AdjustForZoom(Vector2 original)
 	{
-	    return (bool)m_instance ? (Vector2)m_instance.m_pinchZoom.m_target.TransformPoint(original) : original;
+	    return m_instance ? (Vector2)m_instance.m_pinchZoom.m_target.TransformPoint(original) : original;
 	}
 	
 	public void _PlaceAllDetails()
