@@ -114,9 +114,9 @@ public class PromptLauncherAction : Action
         if (LauncherToPrompt == null)
             return false;
 
-        foreach(ActionQueue action in LauncherToPrompt.LaunchesQueues())
+        foreach(ActionQueue queue in LauncherToPrompt.LaunchesQueues())
         {
-            if (action.RequiresCritical)
+            if (queue.RequiresCritical)
                 return true;
         }
         return false;

@@ -78,9 +78,9 @@ public class OptionManager : MonoBehaviour, IProfileData
         if (m_listeners.ContainsKey(option))
         {
             List<IOptionListener> listeners = new List<IOptionListener>(m_listeners[option]);
-            foreach (IOptionListener controlled in listeners)
+            foreach (IOptionListener listener in listeners)
             {
-                controlled.OnOptionChange();
+                listener.OnOptionChange();
             }
         }
     }
@@ -327,11 +327,11 @@ public class OptionManager : MonoBehaviour, IProfileData
                 Debug.LogError("Duplicate option set name: " + os.name);
             }
             m_allOptionSetsByName[os.name] = os;
-            foreach (OptionSetter os2 in os.m_setters)
+            foreach (OptionSetter setter in os.m_setters)
             {
-                if (os2.Relevant() != null)
+                if (setter.Relevant() != null)
                 {
-                    m_allOptions.Add(os2.Relevant());
+                    m_allOptions.Add(setter.Relevant());
                 }
             }
         }

@@ -6,9 +6,9 @@ public class OptionSetter
 {
     public OptionBool m_bool;
     public bool m_boolValue;
-    public OptionSetter(Option stateVar)
+    public OptionSetter(Option option)
     {
-        m_bool = stateVar as OptionBool;
+        m_bool = option as OptionBool;
     }
     public void Go()
     {

@@ -174,7 +174,7 @@ public class DetailPlacementScene : MonoBehaviour, IHintUser
 	
 	protected void OnInputDown(Vector2 position)
 	{
-	    bool nothingSelected = false;
+	    bool anyPlaced = false;
 	    
 	    foreach (Detail d in m_currentTray.ActiveDetails)
 	        if (!d.Locked)
@@ -185,10 +185,10 @@ public class DetailPlacementScene : MonoBehaviour, IHintUser
 	                d.CheckProximity( position, m_smallScreenTapFudge );
 	                
 	            if (d.Locked)
-	                nothingSelected = true;
+	                anyPlaced = true;
 	        }
 	        
-	    if (!nothingSelected)
+	    if (!anyPlaced)
 	            m_clickBlocker.OnInputDown( position );
 	    else
 	        m_currentTray.RefreshPool();
