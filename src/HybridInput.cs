@@ -121,11 +121,11 @@ public class HybridInput : MonoBehaviour
 	{
 		if (Zoomup.Current)
 		{
-			m_layerMask = Layer.Mask(0, 8);
+			m_layerMask = Layer.Mask(Layer.kDefault, Layer.kZoomup);
 		}
 		else
 		{
-			m_layerMask = Layer.Mask(0);
+			m_layerMask = Layer.Mask(Layer.kDefault);
 		}
 		
 		

@@ -19,7 +19,7 @@ public class InventoryScrollButton : MonoBehaviour
 	protected void Update()
 	{
 		// 0 is the default layer, 2 ignores raycasts
-		gameObject.layer = GameGUIManager.Interactive && !Hidden && !InventoryDisplay.Hidden ? 0 : 2;
+		gameObject.layer = GameGUIManager.Interactive && !Hidden && !InventoryDisplay.Hidden ? Layer.kDefault : Layer.kIgnore;
 		
 		if (Hidden || InventoryDisplay.Hidden || !GameGUIManager.Visible)
 		{

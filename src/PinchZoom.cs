@@ -40,9 +40,9 @@ public class PinchZoom : MonoBehaviour {
 	{
 		if (m_redoInput)
 		{
-			gameObject.layer = 2;
+			gameObject.layer = Layer.kIgnore;
 				HybridInput.ProcessInput(HybridInput.InputDown,Camera.main.WorldToScreenPoint(m_redoInputPosition));
-			gameObject.layer = 0;
+			gameObject.layer = Layer.kDefault;
 		}
 	}
 	
@@ -51,7 +51,7 @@ public class PinchZoom : MonoBehaviour {
 		m_desiredScale = Vector3.one;
 		m_startPosition = m_target.localPosition;
 		if(DisplayMetrics.LargeScreen) {
-			gameObject.layer=2;
+			gameObject.layer=Layer.kIgnore;
 		}
 	}
 	

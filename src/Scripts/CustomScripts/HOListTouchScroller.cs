@@ -21,7 +21,7 @@ public class HOListTouchScroller : MonoBehaviour, IInputInterloper
         m_velocity = inputPosition.y - m_lastInputPosition.y;
 
         HybridInput.RegisterInterloper(null);
-        gameObject.layer = 0;
+        gameObject.layer = Layer.kDefault;
 
         return m_movedDuringDrag;
     }
@@ -50,7 +50,7 @@ public class HOListTouchScroller : MonoBehaviour, IInputInterloper
     private void OnInputDown()
     {
         m_dragging = true;
-        gameObject.layer = 2;
+        gameObject.layer = Layer.kIgnore;
         m_movedDuringDrag = false;
 
         HybridInput.RegisterInterloper(this);

@@ -21,7 +21,7 @@ public class ScreenshotTouchScroller : MonoBehaviour, IInputInterloper
         m_velocity = inputPosition.x - m_lastInputPosition.x;
 
         HybridInput.RegisterInterloper(null);
-        gameObject.layer = 0;
+        gameObject.layer = Layer.kDefault;
 
         return m_movedDuringDrag;
     }
@@ -50,7 +50,7 @@ public class ScreenshotTouchScroller : MonoBehaviour, IInputInterloper
     private void OnInputDown()
     {
         m_dragging = true;
-        gameObject.layer = 2;
+        gameObject.layer = Layer.kIgnore;
         m_movedDuringDrag = false;
 
         HybridInput.RegisterInterloper(this);

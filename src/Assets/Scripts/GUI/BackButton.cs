@@ -62,7 +62,7 @@ public class BackButton : GameGUIItem
 	        m_fadeParam = Mathf.Max(0, m_fadeParam - Time.deltaTime/m_fadeTime);
 
         gameObject.layer = 
-        	GameGUIManager.Interactive ? 0 : 2;
+        	GameGUIManager.Interactive ? Layer.kDefault : Layer.kIgnore;
         
        	renderer.material.color = Color.Lerp(Color.clear, m_startColor, m_fadeParam);
        	
@@ -88,7 +88,7 @@ public class BackButton : GameGUIItem
 	
 	protected bool BackAvailable
 	{
-		get { return (m_backHotspot != null && m_backHotspot.gameObject.layer != 2); }
+		get { return (m_backHotspot != null && m_backHotspot.gameObject.layer != Layer.kIgnore); }
 	}
 	
 	protected bool CloseZoomupAvailable

@@ -13,6 +13,6 @@ public class GameGUIItem : MonoBehaviour
 			ost.Visible = GameGUIManager.Visible && !FullscreenFader.Visible;
         
 		gameObject.layer = 
-			GameGUIManager.Interactive ? 0 : 2;
+			GameGUIManager.Interactive ? Layer.kDefault : Layer.kIgnore;
 	}
 }

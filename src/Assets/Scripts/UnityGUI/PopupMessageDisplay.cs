@@ -109,7 +109,7 @@ public class PopupMessageDisplay : MonoBehaviour
 
 		// Show it
 		m_showing = true;
-		Layer.SetLayerRecursive( gameObject, 0 );
+		Layer.SetLayerRecursive( gameObject, Layer.kDefault );
 		
 		// Show decal backdrop
 		m_backdropSprite.FadeToSpriteUV(m_backdropSpriteUV, 0.25f);
@@ -150,7 +150,7 @@ public class PopupMessageDisplay : MonoBehaviour
 			foreach( ParticleEmitter emitter in m_emitters ) {
 				emitter.emit = false;
 			}
-			Layer.SetLayerRecursive( gameObject, 2 );
+			Layer.SetLayerRecursive( gameObject, Layer.kIgnore );
 			
 			// Bail out
 			m_showing = false;
@@ -177,7 +177,7 @@ public class PopupMessageDisplay : MonoBehaviour
 		}
 
 		// Disable ourself
-		Layer.SetLayerRecursive( gameObject, 2 );
+		Layer.SetLayerRecursive( gameObject, Layer.kIgnore );
 		for( int i = 0; i < m_emitters.Length; i++ )
 			m_emitters[i].emit = false;
 		text.Visible = false;

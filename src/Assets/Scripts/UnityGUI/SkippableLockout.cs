@@ -43,7 +43,7 @@ public class SkippableLockout : MonoBehaviour
     public static void Add()
     {
         m_instance.m_count += 1;
-        Layer.SetLayerRecursive(m_instance.gameObject, 0);
+        Layer.SetLayerRecursive(m_instance.gameObject, Layer.kDefault);
         if (m_instance.m_count == 1)
         {
             foreach (ILockoutWatcher watcher in m_watchers)
@@ -64,7 +64,7 @@ public class SkippableLockout : MonoBehaviour
         m_instance.m_count -= 1;
         if (m_instance.m_count == 0)
         {
-            Layer.SetLayerRecursive(m_instance.gameObject, 2);
+            Layer.SetLayerRecursive(m_instance.gameObject, Layer.kIgnore);
             LastLockoutEndTime = Time.time;
             foreach (ILockoutWatcher watcher in m_watchers)
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary> The layers the game uses: 0 default, 2 ignore raycast, 8 zoomup. While a Zoomup is open only its layer takes input. </summary>
 public static class Layer
 {
-	private const int kDefault = 0, kIgnore = 2, kZoomup = 8;
+	public const int kDefault = 0, kIgnore = 2, kZoomup = 8;
 
 	/// <summary> Sets the layer of an object and all its children. </summary>
 	public static void SetLayerRecursive(GameObject obj, int layer)

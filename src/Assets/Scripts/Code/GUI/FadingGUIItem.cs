@@ -33,6 +33,6 @@ public class FadingGUIItem : GameGUIItem
         if (onGUIText)
             onGUIText.Visible = GameGUIManager.Visible && !FullscreenFader.Visible;
 
-        gameObject.layer = GameGUIManager.Interactive ? 0 : 2;
+        gameObject.layer = GameGUIManager.Interactive ? Layer.kDefault : Layer.kIgnore;
     }
 }

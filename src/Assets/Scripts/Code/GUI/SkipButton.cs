@@ -47,7 +47,7 @@ public class SkipButton : MonoBehaviour
 
     protected void InstanceShow()
     {
-        Layer.SetLayerRecursive(gameObject, 0);
+        Layer.SetLayerRecursive(gameObject, Layer.kDefault);
         m_enabled = true;
         Sprite sprite = GetComponent<Sprite>();
         if (gameObject.active && sprite != null)
@@ -60,7 +60,7 @@ public class SkipButton : MonoBehaviour
 
     protected void InstanceHide()
     {
-        Layer.SetLayerRecursive(gameObject, 2);
+        Layer.SetLayerRecursive(gameObject, Layer.kIgnore);
         m_enabled = false;
         Sprite sprite = GetComponent<Sprite>();
         if (gameObject.active && sprite != null)
