@@ -220,7 +220,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
         {
             if (CurrentlySelectedItem.Quantity <= 0)
             {
-                // Selected item isn't around anymore -- cancel (J5)
+                // Selected item isn't around anymore -- cancel
                 CurrentlySelectedItem = null;
             }
         }
@@ -313,12 +313,12 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
         // Disregard the event if we're already using this item
         if (CurrentlySelectedItem == desiredItem)
         {
-            // Deselect the item (J5)
+            // Deselect the item
             CurrentlySelectedItem = null;
         }
         else if (desiredItem.Quantity > 0)
         {
-            // If the selected item changed, switch to using this one (J6)
+            // If the selected item changed, switch to using this one
             CurrentlySelectedItem = desiredItem;
         }
         

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Wrapper class for Etceterix's rating request popup and BFG's.
+/// Wrapper class for Etcetera's rating request popup and BFG's.
 /// </summary>
 [AddComponentMenu("")]
 public class RatingPromptAction : Action

@@ -9,7 +9,7 @@ public class SubtitleAction : Action
     public SubtitledAudio m_subtitle;
     public bool m_annoying;
 
-    protected float m_lastPlayed = -5.0f;
+    protected float m_lastPlayed = -m_annoyingTimeout;
 
     public override string ActionName
     {
